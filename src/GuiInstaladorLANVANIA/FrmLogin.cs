@@ -1,0 +1,525 @@
+using System;
+using System.Data;
+using System.Drawing;
+using System.Windows.Forms;
+using GuiInstaladorLANVANIA;
+
+namespace GuiInstaladorLANVANIA
+{
+    public partial class FrmLogin : Form
+    {
+        int intConeccionBD = 0;
+        string clearPassword = string.Empty;
+
+        /// <summary>
+        /// This constructor centres groupUser in the form and sets the window title. The overload
+        /// that takes a bool skips both steps but otherwise sets up the form the same way.
+        /// </summary>
+        public FrmLogin()
+        {
+            InitializeComponent();
+
+            int newValueHLogin = (int)((double)this.Width / 2 - (double)this.groupUser.Width / 2);
+            int oldValueHLogin = this.groupUser.Location.X;
+
+            int newValueWLogin = (int)((double)this.Height / 2 - (double)this.groupUser.Height / 2);
+            int oldValueWLogin = this.groupUser.Location.Y;
+
+            this.groupUser.Location = new System.Drawing.Point(newValueHLogin, newValueWLogin);
+
+            groupUser.ForeColor = Color.Black;
+            groupServer.ForeColor = Color.Black;
+            txtCredencial.ForeColor = Color.Black;
+            txtReporteInstalacion.ForeColor = Color.Black;
+            groupUser.BackColor = Color.FromArgb(228, 234, 242);
+            groupUser.Text = Helper.TituloVentana;
+            // The account field starts with the user-scope USERNAME environment variable. If that
+            // variable is not set, the value is null and the field is left empty.
+            txtCredencial.Text = Environment.GetEnvironmentVariable("USERNAME", EnvironmentVariableTarget.User);
+            groupServer.Enabled = false;
+            cmdGuardarYActualizarClave.Enabled = false;
+            if (Helper.CargaJsonInstancias())
+            {
+                cmbInstnacia.DataSource = Helper.listaServers;
+                cmbInstnacia.ValueMember = "servidor_";
+            }
+            // MinDate is set to the moment the form opens, so the scheduled time cannot be picked
+            // in the past when the form is shown.
+            dtpTiempo.MinDate = DateTime.Now;
+            gruTiempoSegundosRevision.Visible = false;
+            rdbSqlAutentificacion.Select();
+
+        }
+
+        public FrmLogin(bool Executa)
+        {
+            InitializeComponent();
+            groupUser.ForeColor = Color.Black;
+            groupServer.ForeColor = Color.Black;
+            txtCredencial.ForeColor = Color.Black;
+            groupUser.BackColor = Color.FromArgb(228, 234, 242);
+            txtCredencial.Text = Environment.GetEnvironmentVariable("USERNAME", EnvironmentVariableTarget.User);
+            groupServer.Enabled = false;
+            cmdGuardarYActualizarClave.Enabled = false;
+            if (Helper.CargaJsonInstancias())
+            {
+                cmbInstnacia.DataSource = Helper.listaServers;
+                cmbInstnacia.ValueMember = "servidor_";
+            }
+            dtpTiempo.MinDate = DateTime.Now;
+            gruTiempoSegundosRevision.Visible = false;
+            rdbSqlAutentificacion.Select();
+
+        }
+
+        private void CmdCancelarLogin_Click(object sender, EventArgs e)
+        {
+            this.Close();
+        }
+
+        private void CmdAceptarLogin_Click(object sender, EventArgs e)
+        {
+            lblCargaDia.Visible = true;
+            lblCargaDia.Text = "> Validando...";
+            Execeuption();
+            lblCargaDia.Visible = false;
+        }
+
+        private void Execeuption()
+        {
+            bool isok;
+
+            // Each sign-in mode runs its own block. SQL sign-in takes 30 seconds off the delay,
+            // while Windows sign-in below does not.
+            if (intConeccionBD == (int)Helper.SelecionRadioBtn.SQLAutentificacion)
+            {
+                isok = Helper.ConsultaBD(intConeccionBD);
+
+                if (!isok)
+                {
+                    DialogResult result3 = MessageBox.Show(this, "No se pudo conectar con la BD ¿Desea actualizar los datos de conexcion?", "Consulta", MessageBoxButtons.YesNo, MessageBoxIcon.Error);
+
+                    if (result3 == DialogResult.Yes)
+                    {
+                        groupServer.Enabled = true;
+                        cmdGuardarYActualizarClave.Enabled = true;
+
+                    }
+                }
+
+                if (isok)
+                {
+                    lblCargaDia.Visible = false;
+                    lblCargaDia.Text = "";
+                    isok = true;
+                    // The install results are saved once before the scheduling dialog opens and
+                    // once more after it closes, so rows added while Dstart runs are also written.
+                    Helper.GrabarResultadoDB();
+
+                    // DayOfWeek runs from 0 (Sunday) to 6 (Saturday). The value 7 that is tested
+                    // further down never occurs.
+                    int IL0 = (int)DateTime.Now.DayOfWeek;
+                    int IL1 = (int)dtpTiempo.Value.DayOfWeek;
+                    if (IL0.Equals(IL1))
+                    {
+                        // For the same weekday, the delay is the picked time minus (now + 30 s).
+                        // For example, picking 22:00 at 21:00 gives 3600 - 30 = 3570 seconds. A
+                        // time that has already passed gives a negative value.
+                        Dstart.TiempoSegundosEjecucciones = (int)((dtpTiempo.Value - DateTime.Now.AddSeconds(30)).TotalSeconds);
+                    }
+                    else
+                    {
+                        // diasMas is today minus the picked weekday. For example, with today
+                        // Wednesday (3) and the pick on Monday (1), 2 × 86400 = 172800 seconds are
+                        // added on top of the time difference.
+                        int diasMas = IL0 - IL1;
+                        Dstart.TiempoSegundosEjecucciones = (diasMas * 24 * 60 * 60) + (int)((dtpTiempo.Value - DateTime.Now.AddSeconds(30)).TotalSeconds);
+                    }
+
+                    // When Friday is not allowed and either day is Friday, three days (259200 s)
+                    // are added. Every day from 0 to 5 satisfies the inner tests, so the only case
+                    // left out is Saturday paired with a Friday.
+                    if (ckbViernes.Checked == false)
+                    {
+                        if (IL0 == 5 || IL1 == 5)
+                        {
+                            if (IL1 == 5)
+                            {
+                                if (IL0 == 0 || IL0 == 1 || IL0 == 2 || IL0 == 3 || IL0 == 4 || IL0 == 5)
+                                {
+                                    Dstart.TiempoSegundosEjecucciones = Dstart.TiempoSegundosEjecucciones + (3 * 24 * 60 * 60);
+                                }
+                            }
+                            else if (IL0 == 5)
+                            {
+                                if (IL1 == 0 || IL1 == 1 || IL1 == 2 || IL1 == 3 || IL1 == 4 || IL1 == 5)
+                                {
+                                    Dstart.TiempoSegundosEjecucciones = Dstart.TiempoSegundosEjecucciones + (3 * 24 * 60 * 60);
+                                }
+                            }
+                        }
+                    }
+
+                    // When Saturday is not allowed and either day is Saturday, two days (172800 s)
+                    // are added. The inner tests cover 0 to 6, so they always pass.
+                    if (ckbSabado.Checked == false)
+                    {
+                        if (IL0 == 6 || IL1 == 6)
+                        {
+                            if (IL1 == 6)
+                            {
+                                if (IL0 == 0 || IL0 == 1 || IL0 == 2 || IL0 == 3 || IL0 == 4 || IL0 == 5 || IL0 == 6)
+                                {
+                                    Dstart.TiempoSegundosEjecucciones = Dstart.TiempoSegundosEjecucciones + (2 * 24 * 60 * 60);
+                                }
+                            }
+                            else if (IL0 == 6)
+                            {
+                                if (IL1 == 0 || IL1 == 1 || IL1 == 2 || IL1 == 3 || IL1 == 4 || IL1 == 5 || IL1 == 6)
+                                {
+                                    Dstart.TiempoSegundosEjecucciones = Dstart.TiempoSegundosEjecucciones + (2 * 24 * 60 * 60);
+                                }
+                            }
+                        }
+                    }
+
+                    // When Sunday is not allowed and either day is Sunday, one day (86400 s) is
+                    // added. More than one of these day rules can apply to the same run.
+                    if (ckbDomingo.Checked == false)
+                    {
+                        if (IL0 == 0 || IL0 == 7 || IL1 == 0 || IL1 == 7)
+                        {
+                            if (IL0 == 0)
+                            {
+
+                                if (IL1 == 0 || IL1 == 1 || IL1 == 2 || IL1 == 3 || IL1 == 4 || IL1 == 5 || IL1 == 6)
+                                {
+                                    Dstart.TiempoSegundosEjecucciones = Dstart.TiempoSegundosEjecucciones + (1 * 24 * 60 * 60);
+                                }
+
+                            }
+                            else if (IL1 == 0)
+                            {
+                                if (IL0 == 0 || IL0 == 1 || IL0 == 2 || IL0 == 3 || IL0 == 4 || IL0 == 5 || IL0 == 6)
+                                {
+                                    Dstart.TiempoSegundosEjecucciones = Dstart.TiempoSegundosEjecucciones + (1 * 24 * 60 * 60);
+                                }
+                            }
+
+                        }
+
+                    }
+
+                    // The login form stays hidden while Dstart runs as a modal dialog. It is not
+                    // shown again here after the dialog closes.
+                    this.Hide();
+                    Dstart.ShowDialog();
+                    gruTiempoSegundosRevision.Visible = false;
+                    Helper.GrabarResultadoDB();
+                }
+                else
+                {
+                    // If the user declined to edit the connection, a fresh login form is opened as
+                    // a modal on top of this one.
+                    if (groupServer.Enabled == false)
+                    {
+                        var fmr = new FrmLogin(true);
+                        fmr.ShowDialog();
+                    }
+                }
+            }
+
+            // This is a separate if rather than an else: after the SQL block the mode is read
+            // again, so it must still be 2 for this block to run.
+            if (intConeccionBD == (int)Helper.SelecionRadioBtn.WindowsAutentificacion)
+            {
+                isok = Helper.ConsultaBD(intConeccionBD);
+                if (isok)
+                {
+                    lblCargaDia.Visible = false;
+                    lblCargaDia.Text = "";
+                    isok = true;
+                    Helper.GrabarResultadoDB();
+
+                    int IL0 = (int)DateTime.Now.DayOfWeek;
+                    int IL1 = (int)dtpTiempo.Value.DayOfWeek;
+                    if (IL0.Equals(IL1))
+                    {
+                        Dstart.TiempoSegundosEjecucciones = (int)((dtpTiempo.Value - DateTime.Now).TotalSeconds);
+                    }
+                    else
+                    {
+                        int diasMas = IL0 - IL1;
+                        Dstart.TiempoSegundosEjecucciones = (diasMas * 24 * 60 * 60) + (int)((dtpTiempo.Value - DateTime.Now).TotalSeconds);
+                    }
+
+
+                    if (ckbViernes.Checked == false)
+                    {
+                        if (IL0 == 5 || IL1 == 5)
+                        {
+                            if (IL1 == 5)
+                            {
+                                if (IL0 == 0 || IL0 == 1 || IL0 == 2 || IL0 == 3 || IL0 == 4 || IL0 == 5)
+                                {
+                                    Dstart.TiempoSegundosEjecucciones = Dstart.TiempoSegundosEjecucciones + (3 * 24 * 60 * 60);
+                                }
+                            }
+                            else if (IL0 == 5)
+                            {
+                                if (IL1 == 0 || IL1 == 1 || IL1 == 2 || IL1 == 3 || IL1 == 4 || IL1 == 5)
+                                {
+                                    Dstart.TiempoSegundosEjecucciones = Dstart.TiempoSegundosEjecucciones + (3 * 24 * 60 * 60);
+                                }
+                            }
+                        }
+                    }
+
+                    if (ckbSabado.Checked == false)
+                    {
+                        if (IL0 == 6 || IL1 == 6)
+                        {
+                            if (IL1 == 6)
+                            {
+                                if (IL0 == 0 || IL0 == 1 || IL0 == 2 || IL0 == 3 || IL0 == 4 || IL0 == 5 || IL0 == 6)
+                                {
+                                    Dstart.TiempoSegundosEjecucciones = Dstart.TiempoSegundosEjecucciones + (2 * 24 * 60 * 60);
+                                }
+                            }
+                            else if (IL0 == 6)
+                            {
+                                if (IL1 == 0 || IL1 == 1 || IL1 == 2 || IL1 == 3 || IL1 == 4 || IL1 == 5 || IL1 == 6)
+                                {
+                                    Dstart.TiempoSegundosEjecucciones = Dstart.TiempoSegundosEjecucciones + (2 * 24 * 60 * 60);
+                                }
+                            }
+                        }
+                    }
+
+                    if (ckbDomingo.Checked == false)
+                    {
+                        if (IL0 == 0 || IL0 == 7 || IL1 == 0 || IL1 == 7)
+                        {
+                            if (IL0 == 0)
+                            {
+
+                                if (IL1 == 0 || IL1 == 1 || IL1 == 2 || IL1 == 3 || IL1 == 4 || IL1 == 5 || IL1 == 6)
+                                {
+                                    Dstart.TiempoSegundosEjecucciones = Dstart.TiempoSegundosEjecucciones + (1 * 24 * 60 * 60);
+                                }
+
+                            }
+                            else if (IL1 == 0)
+                            {
+                                if (IL0 == 0 || IL0 == 1 || IL0 == 2 || IL0 == 3 || IL0 == 4 || IL0 == 5 || IL0 == 6)
+                                {
+                                    Dstart.TiempoSegundosEjecucciones = Dstart.TiempoSegundosEjecucciones + (1 * 24 * 60 * 60);
+                                }
+                            }
+
+                        }
+
+                    }
+
+                    this.Hide();
+                    Dstart.ShowDialog();
+                    gruTiempoSegundosRevision.Visible = false;
+                    Helper.GrabarResultadoDB();
+                }
+                else
+                {
+                    DialogResult result3 = MessageBox.Show(this, "No se pudo conectar con la BD ¿Desea actualizar los datos de conexcion?", "Consulta", MessageBoxButtons.YesNo, MessageBoxIcon.Error);
+
+                    if (result3 == DialogResult.Yes)
+                    {
+
+                        groupServer.Enabled = true;
+                        cmdGuardarYActualizarClave.Enabled = true;
+
+                    }
+                }
+
+            }
+
+        }
+
+        /// <summary>
+        /// Both radio buttons share the same logic, so whichever one raises the event, the form
+        /// ends up in the mode of the button that is checked. Choosing SQL reloads the instances
+        /// from the JSON file again.
+        /// </summary>
+        private void rdbSqlAutentificacion_CheckedChanged(object sender, EventArgs e)
+        {
+            if (rdbSqlAutentificacion.Checked == true)
+            {
+                groupServer.Enabled = false;
+                cmdGuardarYActualizarClave.Enabled = false;
+
+                if (Helper.CargaJsonInstancias())
+                {
+                    cmbInstnacia.DataSource = Helper.listaServers;
+                    cmbInstnacia.ValueMember = "servidor_";
+                }
+
+                intConeccionBD = (int)Helper.SelecionRadioBtn.SQLAutentificacion;
+            }
+            else if (rdbWindowsAutentificacion.Checked == true)
+            {
+                groupServer.Enabled = false;
+                cmdGuardarYActualizarClave.Enabled = false;
+                intConeccionBD = (int)Helper.SelecionRadioBtn.WindowsAutentificacion;
+            }
+
+        }
+
+
+        private void cmdGuardarYActualizarClave_Click(object sender, EventArgs e)
+        {
+
+            // Saving runs the connection test right away with the values typed in. The stored
+            // password is clearPassword, which this form never fills in, so it stays empty.
+            Helper.sever_ = cmbInstnacia.Text;
+            Helper.user_ = txtCuenta.Text;
+            Helper.password_ = clearPassword;
+            Execeuption();
+
+        }
+
+        /// <summary>
+        /// Committing a new instance in the list runs a full connection test and scheduling pass,
+        /// just as the save button does.
+        /// </summary>
+        private void cmbInstnacia_SelectionChangeCommitted(object sender, EventArgs e)
+        {
+            Helper.sever_ = cmbInstnacia.Text;
+            Helper.user_ = txtCuenta.Text;
+            Helper.password_ = clearPassword;
+            Execeuption();
+
+        }
+
+        private void FrmLogin_Shown(object sender, EventArgs e)
+        {
+            lblCargaDia.Visible = false;
+
+        }
+
+        /// <summary>
+        /// The checkbox handlers below only switch which scheduling controls are enabled. None of
+        /// them changes the delay that is calculated in Execeuption.
+        /// </summary>
+        private void ckbHorario_CheckedChanged(object sender, EventArgs e)
+        {
+            if (ckbHorario.Checked == true)
+            {
+                dpFechaInicioDefinida.Enabled = false;
+                ckbActivacionNoche.Enabled = true;
+                ckbFinDeSemana.Enabled = true;
+                GruHorario.Enabled = true;
+                ckbProsponerHorarioCarga.Enabled = false;
+                gruTiempoSegundosRevision.Visible = false;
+                txtCantidadSegundosPrixSegunda.Text = "";
+            }
+            else
+            {
+                dpFechaInicioDefinida.Enabled = true;
+                ckbActivacionNoche.Enabled = false;
+                ckbFinDeSemana.Enabled = false;
+                GruHorario.Enabled = false;
+                ckbProsponerHorarioCarga.Enabled = true;
+                dpFechaInicioDefinida.Text = DateTime.Now.ToString();
+            }
+        }
+
+        private void RdbWindowsAutentificacion_CheckedChanged(object sender, EventArgs e)
+        {
+            if (rdbSqlAutentificacion.Checked == true)
+            {
+                groupServer.Enabled = false;
+                cmdGuardarYActualizarClave.Enabled = false;
+
+                if (Helper.CargaJsonInstancias())
+                {
+                    cmbInstnacia.DataSource = Helper.listaServers;
+                    cmbInstnacia.ValueMember = "servidor_";
+                }
+
+                intConeccionBD = (int)Helper.SelecionRadioBtn.SQLAutentificacion;
+            }
+            else if (rdbWindowsAutentificacion.Checked == true)
+            {
+                groupServer.Enabled = false;
+                cmdGuardarYActualizarClave.Enabled = false;
+                intConeccionBD = (int)Helper.SelecionRadioBtn.WindowsAutentificacion;
+            }
+        }
+
+        private void ckbProsponerHorarioCarga_CheckedChanged(object sender, EventArgs e)
+        {
+            if (ckbProsponerHorarioCarga.Checked == true)
+            {
+                dpFechaInicioDefinida.Enabled = false;
+                ckbActivacionNoche.Enabled = false;
+                ckbFinDeSemana.Enabled = false;
+                GruHorario.Enabled = false;
+
+
+                gruTiempoSegundosRevision.Visible = true;
+
+            }
+            else
+            {
+                dpFechaInicioDefinida.Enabled = true;
+                ckbActivacionNoche.Enabled = false;
+                ckbFinDeSemana.Enabled = false;
+                GruHorario.Enabled = false;
+
+                gruTiempoSegundosRevision.Visible = false;
+            }
+        }
+
+        private void ckbActivacionNoche_CheckedChanged(object sender, EventArgs e)
+        {
+            if (ckbActivacionNoche.Checked == true)
+            {
+                dpFechaInicioDefinida.Enabled = false;
+                ckbActivacionNoche.Enabled = true;
+                ckbFinDeSemana.Enabled = true;
+                GruHorario.Enabled = false;
+                ckbProsponerHorarioCarga.Enabled = false;
+                gruTiempoSegundosRevision.Visible = false;
+            }
+            else
+            {
+                dpFechaInicioDefinida.Enabled = true;
+                ckbActivacionNoche.Enabled = true;
+                ckbFinDeSemana.Enabled = true;
+                GruHorario.Enabled = true;
+                ckbProsponerHorarioCarga.Enabled = false;
+                dpFechaInicioDefinida.Text = DateTime.Now.ToString();
+            }
+        }
+
+        private void ckbFinDeSemana_CheckedChanged(object sender, EventArgs e)
+        {
+            if (ckbFinDeSemana.Checked == true)
+            {
+                dpFechaInicioDefinida.Enabled = false;
+                ckbActivacionNoche.Enabled = true;
+                ckbFinDeSemana.Enabled = true;
+                GruHorario.Enabled = false;
+                ckbProsponerHorarioCarga.Enabled = false;
+                gruTiempoSegundosRevision.Visible = false;
+            }
+            else
+            {
+                dpFechaInicioDefinida.Enabled = true;
+                ckbActivacionNoche.Enabled = true;
+                ckbFinDeSemana.Enabled = false;
+                GruHorario.Enabled = true;
+                ckbProsponerHorarioCarga.Enabled = false;
+                dpFechaInicioDefinida.Text = DateTime.Now.ToString();
+            }
+        }
+    }
+}
