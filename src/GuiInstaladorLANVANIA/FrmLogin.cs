@@ -10,6 +10,7 @@ namespace GuiInstaladorLANVANIA
     {
         int intConeccionBD = 0;
         string clearPassword = string.Empty;
+        FrmDstart Dstart = new FrmDstart();
 
         /// <summary>
         /// This constructor centres groupUser in the form and sets the window title. The overload
@@ -377,7 +378,7 @@ namespace GuiInstaladorLANVANIA
         {
 
             // Saving runs the connection test right away with the values typed in. The stored
-            // password is clearPassword, which this form never fills in, so it stays empty.
+            // password is clearPassword, the clave of the instance last chosen in the list.
             Helper.sever_ = cmbInstnacia.Text;
             Helper.user_ = txtCuenta.Text;
             Helper.password_ = clearPassword;
@@ -386,11 +387,13 @@ namespace GuiInstaladorLANVANIA
         }
 
         /// <summary>
-        /// Committing a new instance in the list runs a full connection test and scheduling pass,
-        /// just as the save button does.
+        /// Committing a new instance in the list takes its login and clave from instancias.json and
+        /// runs a full connection test and scheduling pass, just as the save button does.
         /// </summary>
         private void cmbInstnacia_SelectionChangeCommitted(object sender, EventArgs e)
         {
+            txtCuenta.Text = ((ListaServer)cmbInstnacia.SelectedItem).accountuser_;
+            clearPassword = ((ListaServer)cmbInstnacia.SelectedItem).password_;
             Helper.sever_ = cmbInstnacia.Text;
             Helper.user_ = txtCuenta.Text;
             Helper.password_ = clearPassword;

@@ -93,6 +93,7 @@ namespace GuiInstaladorLANVANIA
             // is, so starting the program from another folder changes where the log, the JSON file
             // and the report are read and written.
             rutaAplicacion = Directory.GetCurrentDirectory() + "\\";
+            rutaDestinoObjetos = rutaAplicacion;
 
             var span = new TimeSpan(DateTime.Now.Hour, DateTime.Now.Minute, DateTime.Now.Second);
             // The value assigned here is overwritten on the next line and never used.
@@ -102,7 +103,7 @@ namespace GuiInstaladorLANVANIA
             intTimeSpan = DateTime.Now.Year.ToString() + ((DateTime.Now.Month <= 9 ? "0" + DateTime.Now.Month.ToString() : DateTime.Now.Month.ToString()) + (DateTime.Now.Day <= 9 ? "0" + DateTime.Now.Day.ToString() : DateTime.Now.Day.ToString()) + (DateTime.Now.Hour <= 9 ? "0" + DateTime.Now.Hour.ToString() : DateTime.Now.Hour.ToString()) + (DateTime.Now.Minute <= 9 ? "0" + DateTime.Now.Minute.ToString() : DateTime.Now.Minute.ToString()) + (DateTime.Now.Second <= 9 ? "0" + DateTime.Now.Second.ToString() : DateTime.Now.Second.ToString()));
             // The run folder name is the date, a dash and the timestamp, for example
             // "20210305-20210305090703". The report and copied error files go into this folder,
-            // and nothing here creates it.
+            // which FrmDstart creates before the report is written.
             NombreArchivo = (DateTime.Now.Year.ToString() + ((DateTime.Now.Month <= 9 ? "0" + DateTime.Now.Month.ToString() : DateTime.Now.Month.ToString()) + (DateTime.Now.Day <= 9 ? "0" + DateTime.Now.Day.ToString() : DateTime.Now.Day.ToString()))) + "-" + intTimeSpan;
             // rutaAplicacion already ends in a backslash, so these paths contain a double
             // backslash, which Windows accepts.
@@ -265,8 +266,8 @@ namespace GuiInstaladorLANVANIA
                         else
                         {
                             string obheto = line.Trim();
-                            // A leading "*" is removed only for the existence check. The path
-                            // stored below uses obheto, which still contains the "*".
+                            // A leading "*" is removed, and the path stored below is the one
+                            // that was checked.
                             if (line.Trim().Substring(0, 1).Equals("*"))
                             {
                                 line = line.Trim().Replace("*", "");
@@ -287,7 +288,7 @@ namespace GuiInstaladorLANVANIA
                             // Add throws if a key is repeated. locacionIndex starts at 0 on each
                             // call, but the dictionary is not cleared, so validating twice throws
                             // here.
-                            ListaObjetosInstalar.Add(locacionIndex++, rutaDestinoObjetos + "\\" + obheto.Trim());
+                            ListaObjetosInstalar.Add(locacionIndex++, rutaDestinoObjetos + "\\" + line.Trim());
                         }
 
                     }
