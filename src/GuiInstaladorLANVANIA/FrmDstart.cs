@@ -47,10 +47,7 @@ namespace GuiInstaladorLANVANIA
             lblTiempo.Text = "> Instalando...";
             lblTiempo.Refresh();
             EjecutaInstalacion();
-            // FrmLogin queda oculto: al cerrar esta ventana termina el programa, y FrmLogin aun
-            // graba el resultado cuando vuelve de ShowDialog.
             this.Close();
-            Application.Exit();
         }
 
         public void EjecutaInstalacion()

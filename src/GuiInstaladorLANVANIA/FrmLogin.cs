@@ -212,11 +212,12 @@ namespace GuiInstaladorLANVANIA
                     }
 
                     // The login form stays hidden while Dstart runs as a modal dialog. It is not
-                    // shown again here after the dialog closes.
+                    // shown again after the dialog closes: the results are saved and the program ends.
                     this.Hide();
                     Dstart.ShowDialog();
                     gruTiempoSegundosRevision.Visible = false;
                     Helper.GrabarResultadoDB();
+                    Application.Exit();
                 }
                 else
                 {
@@ -326,6 +327,7 @@ namespace GuiInstaladorLANVANIA
                     Dstart.ShowDialog();
                     gruTiempoSegundosRevision.Visible = false;
                     Helper.GrabarResultadoDB();
+                    Application.Exit();
                 }
                 else
                 {
