@@ -459,9 +459,9 @@ namespace GuiInstaladorLANVANIA
 
         }
         /// <summary>
-        /// ConnectTimeout set to 0 means SqlClient waits with no limit while opening the
-        /// connection. Any option value other than 1 or 2 produces a connection string with no
-        /// server in it.
+        /// ConnectTimeout is left at SqlClient's default, so a server that does not answer fails the
+        /// sign-in instead of being waited for with no limit. Any option value other than 1 or 2
+        /// produces a connection string with no server in it.
         /// </summary>
         private static void CreaCadenaConxion(int opcion)
         {
@@ -474,7 +474,6 @@ namespace GuiInstaladorLANVANIA
                 csb_.UserID = user_;
                 csb_.Password = password_;
                 csb_.InitialCatalog = _BD_;
-                csb_.ConnectTimeout = 0;
             }
 
             if ((int)Helper.SelecionRadioBtn.WindowsAutentificacion == opcion)
@@ -482,7 +481,6 @@ namespace GuiInstaladorLANVANIA
 
                 csb_.DataSource = sever_;
                 csb_.InitialCatalog = _BD_;
-                csb_.ConnectTimeout = 0;
                 csb_.IntegratedSecurity = true;
             }
 

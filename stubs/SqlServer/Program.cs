@@ -74,7 +74,10 @@ namespace SqlServerStandIn
                         }
                     }
                 }
-                catch (IOException) { }
+                catch (Exception ex)
+                {
+                    if (!(ex is IOException)) Console.Error.WriteLine(ex.Message);
+                }
             }
         }
 
@@ -107,7 +110,7 @@ namespace SqlServerStandIn
             return buffer;
         }
 
-        static void Enviar(Stream red, byte[] datos, byte tipo = 0x04)
+        static void Enviar(Stream red, byte[] datos)
         {
             const int maximo = 4096 - 8;
             int posicion = 0;
@@ -116,7 +119,7 @@ namespace SqlServerStandIn
                 int parte = Math.Min(maximo, datos.Length - posicion);
                 bool ultimo = posicion + parte >= datos.Length;
                 var paquete = new byte[parte + 8];
-                paquete[0] = tipo;
+                paquete[0] = 0x04;
                 paquete[1] = (byte)(ultimo ? 0x01 : 0x00);
                 paquete[2] = (byte)((parte + 8) >> 8);
                 paquete[3] = (byte)(parte + 8);
