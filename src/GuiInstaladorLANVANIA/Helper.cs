@@ -265,7 +265,6 @@ namespace GuiInstaladorLANVANIA
                         }
                         else
                         {
-                            string obheto = line.Trim();
                             // A leading "*" is removed, and the path stored below is the one
                             // that was checked.
                             if (line.Trim().Substring(0, 1).Equals("*"))
