@@ -292,7 +292,7 @@ namespace SqlServerStandIn
                 var valores = ((ValuesInsertSource)insert.InsertSpecification.InsertSource).RowValues[0].ColumnValues;
                 for (int i = 0; i < columnas.Count; i++)
                 {
-                    fila[columnas[i].MultiPartIdentifier.Identifiers.Last().Value] = Valor(valores[i], parametros, texto => texto);
+                    fila[columnas[i].MultiPartIdentifier.Identifiers.Last().Value] = Valor(valores[i], parametros);
                 }
                 lock (filasInstall)
                 {
@@ -312,7 +312,7 @@ namespace SqlServerStandIn
             {
                 // A SELECT with no FROM: one row of its scalar values, e.g. the server date.
                 var elementos = consulta.SelectElements.Cast<SelectScalarExpression>().ToList();
-                return Resultado(elementos.Select(e => e.ColumnName?.Value ?? "").ToArray(), new List<object[]> { elementos.Select(e => Valor(e.Expression, parametros, texto => texto)).ToArray() }, mas);
+                return Resultado(elementos.Select(e => e.ColumnName?.Value ?? "").ToArray(), new List<object[]> { elementos.Select(e => Valor(e.Expression, parametros)).ToArray() }, mas);
             }
             if (EsLanvaniaInstall(tabla))
             {
@@ -320,7 +320,7 @@ namespace SqlServerStandIn
                 List<string> versiones;
                 lock (filasInstall) versiones = filasInstall.Select(f => Convert.ToString(f["INSTALADOR"])).Distinct(StringComparer.OrdinalIgnoreCase).OrderBy(v => v, StringComparer.OrdinalIgnoreCase).ToList();
                 var filas = versiones.Select((v, i) => new object[] { (long)(i + 1), v }).Reverse();
-                if (consulta.TopRowFilter != null) filas = filas.Take(Convert.ToInt32(Valor(consulta.TopRowFilter.Expression, parametros, t => t)));
+                if (consulta.TopRowFilter != null) filas = filas.Take(Convert.ToInt32(Valor(consulta.TopRowFilter.Expression, parametros)));
                 var nombres = consulta.SelectElements.Cast<SelectScalarExpression>().Select(e => e.ColumnName?.Value ?? ((ColumnReferenceExpression)e.Expression).MultiPartIdentifier.Identifiers.Last().Value).ToArray();
                 return Resultado(nombres, filas.ToList(), mas);
             }
@@ -332,7 +332,7 @@ namespace SqlServerStandIn
             return tabla != null && tabla.SchemaObject.BaseIdentifier.Value.Equals("LANVANIA_INSTALL", StringComparison.OrdinalIgnoreCase);
         }
 
-        static object Valor(ScalarExpression expresion, Dictionary<string, object> parametros, Func<string, object> texto)
+        static object Valor(ScalarExpression expresion, Dictionary<string, object> parametros)
         {
             var variable = expresion as VariableReference;
             if (variable != null)
