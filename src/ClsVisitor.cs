@@ -16,12 +16,12 @@ public class ClsVisitor : TSqlFragmentVisitor
     {
         NamedTableReference NTR_;
 
-        // When a FROM clause is present, the first table reference of that clause is taken as the
-        // table, not the alias named after DELETE. If that reference is not a NamedTableReference
-        // (a join or a derived table, say), NTR_ is null and reading SchemaObject throws.
+        // When a FROM clause is present, the name after DELETE may be the alias of one of its
+        // tables, joins included, and that table is taken (see TablaDestino). A target that is not
+        // a named table (a table variable, say) gives null and is skipped, as in the Insert visit.
         if (node?.DeleteSpecification?.FromClause != null)
         {
-            NTR_ = node?.DeleteSpecification?.FromClause?.TableReferences[0] as NamedTableReference;
+            NTR_ = TablaDestino(node.DeleteSpecification.Target as NamedTableReference, node.DeleteSpecification.FromClause.TableReferences);
         }
         else
         {
@@ -31,24 +31,26 @@ public class ClsVisitor : TSqlFragmentVisitor
         // The name parts are joined with a trailing dot that the Substring calls below cut off, so
         // "dbo" and "T1" give "dbo.T1". A name with no parts would leave an empty string, and
         // Substring(0, -1) would throw.
-        int cantidadTablas_ = NTR_.SchemaObject.Count;
-        string nmTabla_ = "";
-        for (int i = 0; i < cantidadTablas_; i++)
+        if (NTR_ != null)
         {
-            nmTabla_ += NTR_?.SchemaObject[i].Value + ".";
-        }
+            int cantidadTablas_ = NTR_.SchemaObject.Count;
+            string nmTabla_ = "";
+            for (int i = 0; i < cantidadTablas_; i++)
+            {
+                nmTabla_ += NTR_?.SchemaObject[i].Value + ".";
+            }
 
-        listaTablaCRUD.Add("Tabla empleada en instruccion 'Delete' = [" + nmTabla_.Substring(0, nmTabla_.Length - 1) + "]");
-        listTablaLinea.Add(new TablaScript { nombreTable = "Tabla empleada en instruccion 'Delete' = " + nmTabla_.Substring(0, nmTabla_.Length - 1), lineaTabla = ">> Linea = " + node.StartLine.ToString() });
+            listaTablaCRUD.Add("Tabla empleada en instruccion 'Delete' = [" + nmTabla_.Substring(0, nmTabla_.Length - 1) + "]");
+            listTablaLinea.Add(new TablaScript { nombreTable = "Tabla empleada en instruccion 'Delete' = " + nmTabla_.Substring(0, nmTabla_.Length - 1), lineaTabla = ">> Linea = " + node.StartLine.ToString() });
+        }
         // Calling the base visit keeps the walk going into child fragments, so statements nested
         // inside this one are visited as well.
         base.ExplicitVisit(node);
     }
     public override void ExplicitVisit(InsertStatement node)
     {
-        // The Insert visit is the only DML visit here that checks for null, so an insert whose
-        // target is not a named table (a table variable, for example) is skipped rather than
-        // throwing.
+        // An insert whose target is not a named table (a table variable, for example) is skipped
+        // rather than throwing.
         NamedTableReference NTR_ = node?.InsertSpecification?.Target as NamedTableReference;
         if (NTR_ != null)
         {
@@ -72,24 +74,27 @@ public class ClsVisitor : TSqlFragmentVisitor
 
         if (node?.UpdateSpecification?.FromClause != null)
         {
-            // This uses the same rule as Delete: with a FROM clause, the first table reference is
-            // reported, and any non-named reference there would throw on the next line.
-            NTR_ = node?.UpdateSpecification?.FromClause?.TableReferences[0] as NamedTableReference;
+            // This uses the same rule as Delete: with a FROM clause, the table that the name after
+            // UPDATE names or aliases is reported, and a non-named target is skipped.
+            NTR_ = TablaDestino(node.UpdateSpecification.Target as NamedTableReference, node.UpdateSpecification.FromClause.TableReferences);
         }
         else
         {
             NTR_ = node?.UpdateSpecification?.Target as NamedTableReference;
         }
 
-        int cantidadTablas_ = NTR_.SchemaObject.Count;
-        string nmTabla_ = "";
-        for (int i = 0; i < cantidadTablas_; i++)
+        if (NTR_ != null)
         {
-            nmTabla_ += NTR_?.SchemaObject[i].Value + ".";
-        }
+            int cantidadTablas_ = NTR_.SchemaObject.Count;
+            string nmTabla_ = "";
+            for (int i = 0; i < cantidadTablas_; i++)
+            {
+                nmTabla_ += NTR_?.SchemaObject[i].Value + ".";
+            }
 
-        listaTablaCRUD.Add("Tabla empleada en instruccion 'Update' = [" + nmTabla_.Substring(0, nmTabla_.Length - 1) + "]");
-        listTablaLinea.Add(new TablaScript { nombreTable = "Tabla empleada en instruccion 'Update' = " + nmTabla_.Substring(0, nmTabla_.Length - 1), lineaTabla = ">> Linea = " + node.StartLine.ToString() });
+            listaTablaCRUD.Add("Tabla empleada en instruccion 'Update' = [" + nmTabla_.Substring(0, nmTabla_.Length - 1) + "]");
+            listTablaLinea.Add(new TablaScript { nombreTable = "Tabla empleada en instruccion 'Update' = " + nmTabla_.Substring(0, nmTabla_.Length - 1), lineaTabla = ">> Linea = " + node.StartLine.ToString() });
+        }
         base.ExplicitVisit(node);
     }
     public override void ExplicitVisit(TruncateTableStatement node)
@@ -147,6 +152,25 @@ public class ClsVisitor : TSqlFragmentVisitor
             listTablaLinea.Add(new TablaScript { nombreTable = "Tabla empleada en instruccion 'Drop Index' = " + nmTabla_.Substring(0, nmTabla_.Length - 1), lineaTabla = ">> Linea = " + node.StartLine.ToString() });
         }
         base.ExplicitVisit(node);
+    }
+
+    /// <summary>
+    /// The table of the FROM clause, joins included, whose alias is the target named after DELETE
+    /// or UPDATE. A target that no alias names is the table itself; a null target stays null.
+    /// </summary>
+    private static NamedTableReference TablaDestino(NamedTableReference destino_, IList<TableReference> tablasFrom_)
+    {
+        foreach (TableReference tabla_ in tablasFrom_)
+        {
+            NamedTableReference encontrada_ = tabla_ is JoinTableReference union_
+                ? TablaDestino(destino_, new[] { union_.FirstTableReference, union_.SecondTableReference })
+                : tabla_ as NamedTableReference;
+            if (encontrada_?.Alias != null && destino_?.SchemaObject.Count == 1 && string.Equals(encontrada_.Alias.Value, destino_.SchemaObject.BaseIdentifier.Value, System.StringComparison.OrdinalIgnoreCase))
+            {
+                return encontrada_;
+            }
+        }
+        return destino_;
     }
 
 }

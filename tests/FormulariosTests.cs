@@ -2,6 +2,7 @@ using GuiInstaladorLANVANIA;
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
 
@@ -36,6 +37,47 @@ namespace GuiInstaladorLANVANIA.Tests
             Application.DoEvents();
 
             Assert.True(frmLogin.IsDisposed);
+        }
+
+        /// <summary>
+        /// A start picked two days ahead waits two days, after the sign-in of choosing the instance;
+        /// the dialogs are closed as soon as they show, so nothing is installed.
+        /// </summary>
+        [Theory]
+        [InlineData(Helper.SelecionRadioBtn.SQLAutentificacion, "rdbSqlAutentificacion")]
+        [InlineData(Helper.SelecionRadioBtn.WindowsAutentificacion, "rdbWindowsAutentificacion")]
+        public void UnInicioDeOtroDiaEsperaHastaEseDia(Helper.SelecionRadioBtn modo, string radio)
+        {
+            Preparacion.CarpetaNueva(true);
+            int? segundos = null;
+            using (var frmLogin = new FrmLogin())
+            using (var cierre = new Timer { Interval = 200 })
+            {
+                cierre.Tick += (s, e) =>
+                {
+                    foreach (Form abierto in Application.OpenForms.Cast<Form>().Where(f => f != frmLogin).ToList())
+                    {
+                        segundos = (abierto as FrmDstart)?.TiempoSegundosEjecucciones ?? segundos;
+                        abierto.Close();
+                    }
+                };
+                frmLogin.Show();
+                ((RadioButton)frmLogin.Controls.Find(radio, true).Single()).Checked = true;
+                foreach (string dia in new[] { "ckbViernes", "ckbSabado", "ckbDomingo" })
+                {
+                    ((CheckBox)frmLogin.Controls.Find(dia, true).Single()).Checked = true;
+                }
+                ((DateTimePicker)frmLogin.Controls.Find("dtpTiempo", true).Single()).Value = DateTime.Now.AddDays(2).AddHours(1);
+                cierre.Start();
+                var combo = (ComboBox)frmLogin.Controls.Find("cmbInstnacia", true).Single();
+                combo.SelectedIndex = 0;
+                typeof(ComboBox).GetMethod("OnSelectionChangeCommitted", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(combo, new object[] { EventArgs.Empty });
+            }
+            // The program's Application.Exit leaves a quit message that would end the next modal loop.
+            Application.DoEvents();
+
+            Assert.InRange(segundos ?? -1, 2 * 86400 + 3600 - 60, 2 * 86400 + 3600);
+            Assert.Equal(modo == Helper.SelecionRadioBtn.WindowsAutentificacion, Helper.cadenaConexion_.Contains("Integrated Security=True"));
         }
 
         /// <summary>

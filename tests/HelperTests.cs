@@ -45,14 +45,15 @@ namespace GuiInstaladorLANVANIA.Tests
         public void ValidaContenitoArchicvotxtGuardaLaVersionYLasRutasRevisadas()
         {
             string carpeta = Preparacion.CarpetaNueva();
-            File.WriteAllLines(Path.Combine(carpeta, "archivos.txt"), new[] { "version=3.2", "uno.sql", "*dos.sql" });
+            File.WriteAllLines(Path.Combine(carpeta, "archivos.txt"), new[] { "version=3.2", "uno.sql", "*dos.sql", "tres.SQL" });
             File.WriteAllText(Path.Combine(carpeta, "uno.sql"), "SELECT 1");
             File.WriteAllText(Path.Combine(carpeta, "dos.sql"), "SELECT 2");
+            File.WriteAllText(Path.Combine(carpeta, "tres.SQL"), "SELECT 3");
 
             Assert.True(Helper.ValidaContenitoArchicvotxt(out string mensaje), mensaje);
 
             Assert.Equal("3.2", Helper.versionAInstalr);
-            Assert.Equal(2, Helper.ListaObjetosInstalar.Count);
+            Assert.Equal(3, Helper.ListaObjetosInstalar.Count);
             Assert.EndsWith("dos.sql", Helper.ListaObjetosInstalar[1]);
             Assert.DoesNotContain("*", Helper.ListaObjetosInstalar[1]);
             Assert.All(Helper.ListaObjetosInstalar.Values, ruta => Assert.True(File.Exists(ruta), ruta));

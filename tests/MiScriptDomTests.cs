@@ -16,7 +16,10 @@ namespace GuiInstaladorLANVANIA.Tests
                 "DELETE x FROM dbo.T3 x WHERE x.A = 1\n" +
                 "TRUNCATE TABLE T4\n" +
                 "CREATE INDEX IX1 ON dbo.T5 (A)\n" +
-                "DROP INDEX IX1 ON dbo.T6, IX2 ON dbo.T7\n");
+                "DROP INDEX IX1 ON dbo.T6, IX2 ON dbo.T7\n" +
+                "DELETE a FROM dbo.T8 a JOIN dbo.T9 b ON a.A = b.A\n" +
+                "UPDATE a SET A = 1 FROM dbo.T10 a JOIN dbo.T9 b ON a.A = b.A\n" +
+                "DELETE FROM @t\n");
 
             using (var scriptDom = new MiScriptDom())
             {
@@ -26,14 +29,16 @@ namespace GuiInstaladorLANVANIA.Tests
                 Assert.Equal(new[]
                 {
                     "Tabla empleada en instruccion 'Delete' = [dbo.T3] Total encontrada = 1",
+                    "Tabla empleada en instruccion 'Delete' = [dbo.T8] Total encontrada = 1",
                     "Tabla empleada en instruccion 'Drop Index' = [dbo.T6] Total encontrada = 1",
                     "Tabla empleada en instruccion 'Drop Index' = [dbo.T7] Total encontrada = 1",
                     "Tabla empleada en instruccion 'Index' = [dbo.T5] Total encontrada = 1",
                     "Tabla empleada en instruccion 'Insert' = [dbo.T1] Total encontrada = 2",
                     "Tabla empleada en instruccion 'Truncate' = [T4] Total encontrada = 1",
+                    "Tabla empleada en instruccion 'Update' = [dbo.T10] Total encontrada = 1",
                     "Tabla empleada en instruccion 'Update' = [dbo.T2] Total encontrada = 1",
                 }, scriptDom.ReporteListaTotalEncontrada());
-                Assert.Equal(7, scriptDom.ReporteListaSimple().Count);
+                Assert.Equal(9, scriptDom.ReporteListaSimple().Count);
             }
         }
 

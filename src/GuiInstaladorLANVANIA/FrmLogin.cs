@@ -34,9 +34,9 @@ namespace GuiInstaladorLANVANIA
             txtReporteInstalacion.ForeColor = Color.Black;
             groupUser.BackColor = Color.FromArgb(228, 234, 242);
             groupUser.Text = Helper.TituloVentana;
-            // The account field starts with the user-scope USERNAME environment variable. If that
+            // The account field starts with the session's USERNAME environment variable. If that
             // variable is not set, the value is null and the field is left empty.
-            txtCredencial.Text = Environment.GetEnvironmentVariable("USERNAME", EnvironmentVariableTarget.User);
+            txtCredencial.Text = Environment.GetEnvironmentVariable("USERNAME");
             groupServer.Enabled = false;
             cmdGuardarYActualizarClave.Enabled = false;
             if (Helper.CargaJsonInstancias())
@@ -59,7 +59,7 @@ namespace GuiInstaladorLANVANIA
             groupServer.ForeColor = Color.Black;
             txtCredencial.ForeColor = Color.Black;
             groupUser.BackColor = Color.FromArgb(228, 234, 242);
-            txtCredencial.Text = Environment.GetEnvironmentVariable("USERNAME", EnvironmentVariableTarget.User);
+            txtCredencial.Text = Environment.GetEnvironmentVariable("USERNAME");
             groupServer.Enabled = false;
             cmdGuardarYActualizarClave.Enabled = false;
             if (Helper.CargaJsonInstancias())
@@ -130,11 +130,9 @@ namespace GuiInstaladorLANVANIA
                     }
                     else
                     {
-                        // diasMas is today minus the picked weekday. For example, with today
-                        // Wednesday (3) and the pick on Monday (1), 2 × 86400 = 172800 seconds are
-                        // added on top of the time difference.
-                        int diasMas = IL0 - IL1;
-                        Dstart.TiempoSegundosEjecucciones = (diasMas * 24 * 60 * 60) + (int)((dtpTiempo.Value - DateTime.Now.AddSeconds(30)).TotalSeconds);
+                        // dtpTiempo holds the picked date as well as the time, so the difference
+                        // already counts the days between today and the picked weekday.
+                        Dstart.TiempoSegundosEjecucciones = (int)((dtpTiempo.Value - DateTime.Now.AddSeconds(30)).TotalSeconds);
                     }
 
                     // When Friday is not allowed and either day is Friday, three days (259200 s)
@@ -225,8 +223,10 @@ namespace GuiInstaladorLANVANIA
                     // a modal on top of this one.
                     if (groupServer.Enabled == false)
                     {
-                        var fmr = new FrmLogin(true);
-                        fmr.ShowDialog();
+                        using (var fmr = new FrmLogin(true))
+                        {
+                            fmr.ShowDialog();
+                        }
                     }
                 }
             }
@@ -251,8 +251,7 @@ namespace GuiInstaladorLANVANIA
                     }
                     else
                     {
-                        int diasMas = IL0 - IL1;
-                        Dstart.TiempoSegundosEjecucciones = (diasMas * 24 * 60 * 60) + (int)((dtpTiempo.Value - DateTime.Now).TotalSeconds);
+                        Dstart.TiempoSegundosEjecucciones = (int)((dtpTiempo.Value - DateTime.Now).TotalSeconds);
                     }
 
 

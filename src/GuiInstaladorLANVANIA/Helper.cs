@@ -166,11 +166,9 @@ namespace GuiInstaladorLANVANIA
                                         {
                                             foreach (DataRow dr in TblServer.Rows)
                                             {
-                                                // These tests are joined with OR, so a row is added
-                                                // whenever its instancia value is not null, blank
-                                                // values included. This means filaBlanco only counts
-                                                // null values.
-                                                if (dr["instancia"].ToString().Trim() != "" || !string.IsNullOrEmpty(dr["instancia"].ToString()) || !string.IsNullOrWhiteSpace(dr["instancia"].ToString().Trim()))
+                                                // A row is added only when its instancia value is not
+                                                // blank; blank values are counted in filaBlanco.
+                                                if (dr["instancia"].ToString().Trim() != "" && !string.IsNullOrEmpty(dr["instancia"].ToString()) && !string.IsNullOrWhiteSpace(dr["instancia"].ToString().Trim()))
                                                 {
                                                     // Rows are appended to listaServers and the list is
                                                     // never cleared. Each reload of the JSON adds the
@@ -335,7 +333,7 @@ namespace GuiInstaladorLANVANIA
                 {
                     if (fila.Trim().Length > 0 || fila != null || !string.IsNullOrEmpty(fila.Trim()) || !string.IsNullOrWhiteSpace(fila.Trim()))
                     {
-                        if (fila.IndexOf(".sql") > 0)
+                        if (fila.IndexOf(".sql", StringComparison.OrdinalIgnoreCase) > 0)
                         {
                             Regex RxSql = new Regex(@"(.*?)\.((sql)|(SQL))$", RegexOptions.IgnoreCase);
                             if (RxSql.IsMatch(fila))
@@ -655,10 +653,14 @@ namespace GuiInstaladorLANVANIA
                     string[] textoArchivo = item.data_input.Split('\\');
                     string archi = textoArchivo[textoArchivo.Length - 1].ToString();
 
-                    // Failed scripts are copied by file name into the run folder. File.Copy throws
-                    // if that name is already there, and the catch then stops the copies that
-                    // remain.
-                    File.Copy(item.data_input, rutaAplicacion + "\\" + Helper.NombreArchivo + "\\" + archi);
+                    // Failed scripts are copied by file name into the run folder. A name that is
+                    // already there (the same name in another folder) gets a number before it.
+                    string destino_ = rutaAplicacion + "\\" + Helper.NombreArchivo + "\\" + archi;
+                    for (int n = 2; File.Exists(destino_); n++)
+                    {
+                        destino_ = rutaAplicacion + "\\" + Helper.NombreArchivo + "\\" + n.ToString() + "_" + archi;
+                    }
+                    File.Copy(item.data_input, destino_);
                 }
             }
             catch (Exception ex)
