@@ -20,7 +20,7 @@ namespace GuiInstaladorLANVANIA.Tests
                 frmLogin.Show();
                 Application.DoEvents();
 
-                var combo = (ComboBox)frmLogin.Controls.Find("cmbInstnacia", true).Single();
+                var combo = (ComboBox)frmLogin.Controls.Find("cmbInstancia", true).Single();
                 Assert.Equal(new[] { "localhost,14330" }, combo.Items.Cast<ListaServer>().Select(s => s.servidor_).Distinct());
                 Assert.Equal(Helper.TituloVentana, frmLogin.Controls.Find("groupUser", true).Single().Text);
             }
@@ -57,7 +57,7 @@ namespace GuiInstaladorLANVANIA.Tests
                 {
                     foreach (Form abierto in Application.OpenForms.Cast<Form>().Where(f => f != frmLogin).ToList())
                     {
-                        segundos = (abierto as FrmDstart)?.TiempoSegundosEjecucciones ?? segundos;
+                        segundos = (abierto as FrmDstart)?.TiempoSegundosEjecuciones ?? segundos;
                         abierto.Close();
                     }
                 };
@@ -69,7 +69,7 @@ namespace GuiInstaladorLANVANIA.Tests
                 }
                 ((DateTimePicker)frmLogin.Controls.Find("dtpTiempo", true).Single()).Value = DateTime.Now.AddDays(2).AddHours(1);
                 cierre.Start();
-                var combo = (ComboBox)frmLogin.Controls.Find("cmbInstnacia", true).Single();
+                var combo = (ComboBox)frmLogin.Controls.Find("cmbInstancia", true).Single();
                 combo.SelectedIndex = 0;
                 typeof(ComboBox).GetMethod("OnSelectionChangeCommitted", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(combo, new object[] { EventArgs.Empty });
             }

@@ -42,7 +42,7 @@ namespace GuiInstaladorLANVANIA.Tests
         }
 
         [Fact]
-        public void ValidaContenitoArchicvotxtGuardaLaVersionYLasRutasRevisadas()
+        public void ValidaContenidoArchivotxtGuardaLaVersionYLasRutasRevisadas()
         {
             string carpeta = Preparacion.CarpetaNueva();
             File.WriteAllLines(Path.Combine(carpeta, "archivos.txt"), new[] { "version=3.2", "uno.sql", "*dos.sql", "tres.SQL" });
@@ -50,9 +50,9 @@ namespace GuiInstaladorLANVANIA.Tests
             File.WriteAllText(Path.Combine(carpeta, "dos.sql"), "SELECT 2");
             File.WriteAllText(Path.Combine(carpeta, "tres.SQL"), "SELECT 3");
 
-            Assert.True(Helper.ValidaContenitoArchicvotxt(out string mensaje), mensaje);
+            Assert.True(Helper.ValidaContenidoArchivotxt(out string mensaje), mensaje);
 
-            Assert.Equal("3.2", Helper.versionAInstalr);
+            Assert.Equal("3.2", Helper.versionAInstalar);
             Assert.Equal(3, Helper.ListaObjetosInstalar.Count);
             Assert.EndsWith("dos.sql", Helper.ListaObjetosInstalar[1]);
             Assert.DoesNotContain("*", Helper.ListaObjetosInstalar[1]);
@@ -64,14 +64,14 @@ namespace GuiInstaladorLANVANIA.Tests
         [InlineData("version= \nuno.sql", "Linea que indica version es incorrecta")]
         [InlineData("version=1\nfalta.sql", "Archivo 'falta.sql' de la lista 'archivos.txt' no existe como archivo")]
         [InlineData("version=1\nuno.txt", "sin extencion '.sql'")]
-        public void ValidaContenitoArchicvotxtRechazaUnaListaMala(string contenido, string mensajeEsperado)
+        public void ValidaContenidoArchivotxtRechazaUnaListaMala(string contenido, string mensajeEsperado)
         {
             string carpeta = Preparacion.CarpetaNueva();
             File.WriteAllText(Path.Combine(carpeta, "uno.sql"), "SELECT 1");
             File.WriteAllText(Path.Combine(carpeta, "uno.txt"), "SELECT 1");
             if (contenido != null) File.WriteAllText(Path.Combine(carpeta, "archivos.txt"), contenido);
 
-            Assert.False(Helper.ValidaContenitoArchicvotxt(out string mensaje));
+            Assert.False(Helper.ValidaContenidoArchivotxt(out string mensaje));
             Assert.Contains(mensajeEsperado, mensaje);
         }
     }

@@ -26,7 +26,7 @@ namespace GuiInstaladorLANVANIA.Tests
             Helper.ListaObjetosInstalar.Clear();
             Helper.lanvania_Installs.Clear();
             Helper.listaTablasArchivosScript.Clear();
-            Helper.dicListaVerionesOld.Clear();
+            Helper.dicListaVersionesOld.Clear();
             return carpeta;
         }
 
@@ -38,7 +38,7 @@ namespace GuiInstaladorLANVANIA.Tests
         {
             string carpeta = CarpetaNueva(true);
             Assert.True(Helper.CargaJsonInstancias());
-            Helper.sever_ = Helper.listaServers[0].servidor_;
+            Helper.servidor_ = Helper.listaServers[0].servidor_;
             Helper.user_ = Helper.listaServers[0].accountuser_;
             Helper.password_ = clave ?? Helper.listaServers[0].password_;
             Assert.Equal(clave == null, Helper.ConsultaBD((int)modo));

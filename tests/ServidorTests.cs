@@ -45,8 +45,8 @@ namespace GuiInstaladorLANVANIA.Tests
             Helper.GrabarResultadoDB();
             Helper.dicListaVersionesInstaladas();
 
-            Assert.Equal(new[] { prefijo + "4", prefijo + "3", prefijo + "2" }, Helper.dicListaVerionesOld.Values);
-            Assert.Equal(Helper.dicListaVerionesOld.Keys.OrderByDescending(k => k), Helper.dicListaVerionesOld.Keys);
+            Assert.Equal(new[] { prefijo + "4", prefijo + "3", prefijo + "2" }, Helper.dicListaVersionesOld.Values);
+            Assert.Equal(Helper.dicListaVersionesOld.Keys.OrderByDescending(k => k), Helper.dicListaVersionesOld.Keys);
         }
     }
 }

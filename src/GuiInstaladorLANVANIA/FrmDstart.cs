@@ -12,7 +12,7 @@ namespace GuiInstaladorLANVANIA
     /// </summary>
     public partial class FrmDstart : Form
     {
-        public int TiempoSegundosEjecucciones { get; set; }
+        public int TiempoSegundosEjecuciones { get; set; }
 
         public FrmDstart()
         {
@@ -22,20 +22,20 @@ namespace GuiInstaladorLANVANIA
 
         private void FrmDstart_Shown(object sender, EventArgs e)
         {
-            if (TiempoSegundosEjecucciones <= 0)
+            if (TiempoSegundosEjecuciones <= 0)
             {
                 IniciaInstalacion();
                 return;
             }
-            lblTiempo.Text = "Segundos para iniciar la instalacion: " + TiempoSegundosEjecucciones.ToString();
+            lblTiempo.Text = "Segundos para iniciar la instalacion: " + TiempoSegundosEjecuciones.ToString();
             tmrEspera.Start();
         }
 
         private void tmrEspera_Tick(object sender, EventArgs e)
         {
-            TiempoSegundosEjecucciones--;
-            lblTiempo.Text = "Segundos para iniciar la instalacion: " + TiempoSegundosEjecucciones.ToString();
-            if (TiempoSegundosEjecucciones <= 0)
+            TiempoSegundosEjecuciones--;
+            lblTiempo.Text = "Segundos para iniciar la instalacion: " + TiempoSegundosEjecuciones.ToString();
+            if (TiempoSegundosEjecuciones <= 0)
             {
                 tmrEspera.Stop();
                 IniciaInstalacion();
@@ -55,7 +55,7 @@ namespace GuiInstaladorLANVANIA
             try
             {
                 string mensaje;
-                if (!Helper.ValidaContenitoArchicvotxt(out mensaje))
+                if (!Helper.ValidaContenidoArchivotxt(out mensaje))
                 {
                     Helper.RegistroEventos("ERROR :: " + mensaje);
                     MessageBox.Show(this, mensaje, Helper.TituloVentana, MessageBoxButtons.OK, MessageBoxIcon.Error);
@@ -68,7 +68,7 @@ namespace GuiInstaladorLANVANIA
                     Helper.lanvania_Installs.Add(new Lanvania_Install
                     {
                         fecha = DateTime.Now,
-                        instalador = Helper.versionAInstalr,
+                        instalador = Helper.versionAInstalar,
                         usuario = Environment.UserName,
                         resultado = resultado_.ExitCode == 0 ? "OK" : "E!",
                         data_input = archivo,

@@ -23,7 +23,7 @@ namespace GuiInstaladorLANVANIA
             this.rdbSqlAutentificacion = new System.Windows.Forms.RadioButton();
             this.rdbWindowsAutentificacion = new System.Windows.Forms.RadioButton();
             this.lblInstancia = new System.Windows.Forms.Label();
-            this.cmbInstnacia = new System.Windows.Forms.ComboBox();
+            this.cmbInstancia = new System.Windows.Forms.ComboBox();
             this.groupServer = new System.Windows.Forms.GroupBox();
             this.lblCuenta = new System.Windows.Forms.Label();
             this.txtCuenta = new System.Windows.Forms.TextBox();
@@ -36,7 +36,7 @@ namespace GuiInstaladorLANVANIA
             this.ckbHorario = new System.Windows.Forms.CheckBox();
             this.ckbActivacionNoche = new System.Windows.Forms.CheckBox();
             this.ckbFinDeSemana = new System.Windows.Forms.CheckBox();
-            this.ckbProsponerHorarioCarga = new System.Windows.Forms.CheckBox();
+            this.ckbPosponerHorarioCarga = new System.Windows.Forms.CheckBox();
             this.dpFechaInicioDefinida = new System.Windows.Forms.DateTimePicker();
             this.gruTiempoSegundosRevision = new System.Windows.Forms.GroupBox();
             this.txtCantidadSegundosPrixSegunda = new System.Windows.Forms.TextBox();
@@ -57,13 +57,13 @@ namespace GuiInstaladorLANVANIA
             this.groupUser.Controls.Add(this.rdbSqlAutentificacion);
             this.groupUser.Controls.Add(this.rdbWindowsAutentificacion);
             this.groupUser.Controls.Add(this.lblInstancia);
-            this.groupUser.Controls.Add(this.cmbInstnacia);
+            this.groupUser.Controls.Add(this.cmbInstancia);
             this.groupUser.Controls.Add(this.groupServer);
             this.groupUser.Controls.Add(this.GruHorario);
             this.groupUser.Controls.Add(this.ckbHorario);
             this.groupUser.Controls.Add(this.ckbActivacionNoche);
             this.groupUser.Controls.Add(this.ckbFinDeSemana);
-            this.groupUser.Controls.Add(this.ckbProsponerHorarioCarga);
+            this.groupUser.Controls.Add(this.ckbPosponerHorarioCarga);
             this.groupUser.Controls.Add(this.dpFechaInicioDefinida);
             this.groupUser.Controls.Add(this.gruTiempoSegundosRevision);
             this.groupUser.Controls.Add(this.txtReporteInstalacion);
@@ -110,13 +110,13 @@ namespace GuiInstaladorLANVANIA
             this.lblInstancia.Size = new System.Drawing.Size(90, 20);
             this.lblInstancia.Text = "Instancia:";
             //
-            // cmbInstnacia
+            // cmbInstancia
             //
-            this.cmbInstnacia.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
-            this.cmbInstnacia.Location = new System.Drawing.Point(110, 85);
-            this.cmbInstnacia.Name = "cmbInstnacia";
-            this.cmbInstnacia.Size = new System.Drawing.Size(220, 21);
-            this.cmbInstnacia.SelectionChangeCommitted += new System.EventHandler(this.cmbInstnacia_SelectionChangeCommitted);
+            this.cmbInstancia.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
+            this.cmbInstancia.Location = new System.Drawing.Point(110, 85);
+            this.cmbInstancia.Name = "cmbInstancia";
+            this.cmbInstancia.Size = new System.Drawing.Size(220, 21);
+            this.cmbInstancia.SelectionChangeCommitted += new System.EventHandler(this.cmbInstancia_SelectionChangeCommitted);
             //
             // groupServer
             //
@@ -215,13 +215,13 @@ namespace GuiInstaladorLANVANIA
             this.ckbFinDeSemana.Text = "Fin de semana";
             this.ckbFinDeSemana.CheckedChanged += new System.EventHandler(this.ckbFinDeSemana_CheckedChanged);
             //
-            // ckbProsponerHorarioCarga
+            // ckbPosponerHorarioCarga
             //
-            this.ckbProsponerHorarioCarga.Location = new System.Drawing.Point(15, 305);
-            this.ckbProsponerHorarioCarga.Name = "ckbProsponerHorarioCarga";
-            this.ckbProsponerHorarioCarga.Size = new System.Drawing.Size(180, 22);
-            this.ckbProsponerHorarioCarga.Text = "Posponer horario de carga";
-            this.ckbProsponerHorarioCarga.CheckedChanged += new System.EventHandler(this.ckbProsponerHorarioCarga_CheckedChanged);
+            this.ckbPosponerHorarioCarga.Location = new System.Drawing.Point(15, 305);
+            this.ckbPosponerHorarioCarga.Name = "ckbPosponerHorarioCarga";
+            this.ckbPosponerHorarioCarga.Size = new System.Drawing.Size(180, 22);
+            this.ckbPosponerHorarioCarga.Text = "Posponer horario de carga";
+            this.ckbPosponerHorarioCarga.CheckedChanged += new System.EventHandler(this.ckbPosponerHorarioCarga_CheckedChanged);
             //
             // dpFechaInicioDefinida
             //
@@ -304,7 +304,7 @@ namespace GuiInstaladorLANVANIA
         private System.Windows.Forms.RadioButton rdbSqlAutentificacion;
         private System.Windows.Forms.RadioButton rdbWindowsAutentificacion;
         private System.Windows.Forms.Label lblInstancia;
-        private System.Windows.Forms.ComboBox cmbInstnacia;
+        private System.Windows.Forms.ComboBox cmbInstancia;
         private System.Windows.Forms.GroupBox groupServer;
         private System.Windows.Forms.Label lblCuenta;
         private System.Windows.Forms.TextBox txtCuenta;
@@ -317,7 +317,7 @@ namespace GuiInstaladorLANVANIA
         private System.Windows.Forms.CheckBox ckbHorario;
         private System.Windows.Forms.CheckBox ckbActivacionNoche;
         private System.Windows.Forms.CheckBox ckbFinDeSemana;
-        private System.Windows.Forms.CheckBox ckbProsponerHorarioCarga;
+        private System.Windows.Forms.CheckBox ckbPosponerHorarioCarga;
         private System.Windows.Forms.DateTimePicker dpFechaInicioDefinida;
         private System.Windows.Forms.GroupBox gruTiempoSegundosRevision;
         private System.Windows.Forms.TextBox txtCantidadSegundosPrixSegunda;

@@ -8,7 +8,7 @@ namespace GuiInstaladorLANVANIA
 {
     public partial class FrmLogin : Form
     {
-        int intConeccionBD = 0;
+        int intConexionBD = 0;
         string clearPassword = string.Empty;
         FrmDstart Dstart = new FrmDstart();
 
@@ -20,13 +20,13 @@ namespace GuiInstaladorLANVANIA
         {
             InitializeComponent();
 
-            int newValueHLogin = (int)((double)this.Width / 2 - (double)this.groupUser.Width / 2);
+            int newValueXLogin = (int)((double)this.Width / 2 - (double)this.groupUser.Width / 2);
             int oldValueHLogin = this.groupUser.Location.X;
 
-            int newValueWLogin = (int)((double)this.Height / 2 - (double)this.groupUser.Height / 2);
+            int newValueYLogin = (int)((double)this.Height / 2 - (double)this.groupUser.Height / 2);
             int oldValueWLogin = this.groupUser.Location.Y;
 
-            this.groupUser.Location = new System.Drawing.Point(newValueHLogin, newValueWLogin);
+            this.groupUser.Location = new System.Drawing.Point(newValueXLogin, newValueYLogin);
 
             groupUser.ForeColor = Color.Black;
             groupServer.ForeColor = Color.Black;
@@ -41,8 +41,8 @@ namespace GuiInstaladorLANVANIA
             cmdGuardarYActualizarClave.Enabled = false;
             if (Helper.CargaJsonInstancias())
             {
-                cmbInstnacia.DataSource = Helper.listaServers;
-                cmbInstnacia.ValueMember = "servidor_";
+                cmbInstancia.DataSource = Helper.listaServers;
+                cmbInstancia.ValueMember = "servidor_";
             }
             // MinDate is set to the moment the form opens, so the scheduled time cannot be picked
             // in the past when the form is shown.
@@ -64,8 +64,8 @@ namespace GuiInstaladorLANVANIA
             cmdGuardarYActualizarClave.Enabled = false;
             if (Helper.CargaJsonInstancias())
             {
-                cmbInstnacia.DataSource = Helper.listaServers;
-                cmbInstnacia.ValueMember = "servidor_";
+                cmbInstancia.DataSource = Helper.listaServers;
+                cmbInstancia.ValueMember = "servidor_";
             }
             dtpTiempo.MinDate = DateTime.Now;
             gruTiempoSegundosRevision.Visible = false;
@@ -82,25 +82,25 @@ namespace GuiInstaladorLANVANIA
         {
             lblCargaDia.Visible = true;
             lblCargaDia.Text = "> Validando...";
-            Execeuption();
+            ConectaYProgramaInstalacion();
             lblCargaDia.Visible = false;
         }
 
-        private void Execeuption()
+        private void ConectaYProgramaInstalacion()
         {
             bool isok;
 
             // Each sign-in mode runs its own block. SQL sign-in takes 30 seconds off the delay,
             // while Windows sign-in below does not.
-            if (intConeccionBD == (int)Helper.SelecionRadioBtn.SQLAutentificacion)
+            if (intConexionBD == (int)Helper.SelecionRadioBtn.SQLAutentificacion)
             {
-                isok = Helper.ConsultaBD(intConeccionBD);
+                isok = Helper.ConsultaBD(intConexionBD);
 
                 if (!isok)
                 {
-                    DialogResult result3 = MessageBox.Show(this, "No se pudo conectar con la BD ¿Desea actualizar los datos de conexcion?", "Consulta", MessageBoxButtons.YesNo, MessageBoxIcon.Error);
+                    DialogResult respuesta = MessageBox.Show(this, "No se pudo conectar con la BD ¿Desea actualizar los datos de conexcion?", "Consulta", MessageBoxButtons.YesNo, MessageBoxIcon.Error);
 
-                    if (result3 == DialogResult.Yes)
+                    if (respuesta == DialogResult.Yes)
                     {
                         groupServer.Enabled = true;
                         cmdGuardarYActualizarClave.Enabled = true;
@@ -119,20 +119,20 @@ namespace GuiInstaladorLANVANIA
 
                     // DayOfWeek runs from 0 (Sunday) to 6 (Saturday). The value 7 that is tested
                     // further down never occurs.
-                    int IL0 = (int)DateTime.Now.DayOfWeek;
-                    int IL1 = (int)dtpTiempo.Value.DayOfWeek;
-                    if (IL0.Equals(IL1))
+                    int diaHoy = (int)DateTime.Now.DayOfWeek;
+                    int diaElegido = (int)dtpTiempo.Value.DayOfWeek;
+                    if (diaHoy.Equals(diaElegido))
                     {
                         // For the same weekday, the delay is the picked time minus (now + 30 s).
                         // For example, picking 22:00 at 21:00 gives 3600 - 30 = 3570 seconds. A
                         // time that has already passed gives a negative value.
-                        Dstart.TiempoSegundosEjecucciones = (int)((dtpTiempo.Value - DateTime.Now.AddSeconds(30)).TotalSeconds);
+                        Dstart.TiempoSegundosEjecuciones = (int)((dtpTiempo.Value - DateTime.Now.AddSeconds(30)).TotalSeconds);
                     }
                     else
                     {
                         // dtpTiempo holds the picked date as well as the time, so the difference
                         // already counts the days between today and the picked weekday.
-                        Dstart.TiempoSegundosEjecucciones = (int)((dtpTiempo.Value - DateTime.Now.AddSeconds(30)).TotalSeconds);
+                        Dstart.TiempoSegundosEjecuciones = (int)((dtpTiempo.Value - DateTime.Now.AddSeconds(30)).TotalSeconds);
                     }
 
                     // When Friday is not allowed and either day is Friday, three days (259200 s)
@@ -140,20 +140,20 @@ namespace GuiInstaladorLANVANIA
                     // left out is Saturday paired with a Friday.
                     if (ckbViernes.Checked == false)
                     {
-                        if (IL0 == 5 || IL1 == 5)
+                        if (diaHoy == 5 || diaElegido == 5)
                         {
-                            if (IL1 == 5)
+                            if (diaElegido == 5)
                             {
-                                if (IL0 == 0 || IL0 == 1 || IL0 == 2 || IL0 == 3 || IL0 == 4 || IL0 == 5)
+                                if (diaHoy == 0 || diaHoy == 1 || diaHoy == 2 || diaHoy == 3 || diaHoy == 4 || diaHoy == 5)
                                 {
-                                    Dstart.TiempoSegundosEjecucciones = Dstart.TiempoSegundosEjecucciones + (3 * 24 * 60 * 60);
+                                    Dstart.TiempoSegundosEjecuciones = Dstart.TiempoSegundosEjecuciones + (3 * 24 * 60 * 60);
                                 }
                             }
-                            else if (IL0 == 5)
+                            else if (diaHoy == 5)
                             {
-                                if (IL1 == 0 || IL1 == 1 || IL1 == 2 || IL1 == 3 || IL1 == 4 || IL1 == 5)
+                                if (diaElegido == 0 || diaElegido == 1 || diaElegido == 2 || diaElegido == 3 || diaElegido == 4 || diaElegido == 5)
                                 {
-                                    Dstart.TiempoSegundosEjecucciones = Dstart.TiempoSegundosEjecucciones + (3 * 24 * 60 * 60);
+                                    Dstart.TiempoSegundosEjecuciones = Dstart.TiempoSegundosEjecuciones + (3 * 24 * 60 * 60);
                                 }
                             }
                         }
@@ -163,20 +163,20 @@ namespace GuiInstaladorLANVANIA
                     // are added. The inner tests cover 0 to 6, so they always pass.
                     if (ckbSabado.Checked == false)
                     {
-                        if (IL0 == 6 || IL1 == 6)
+                        if (diaHoy == 6 || diaElegido == 6)
                         {
-                            if (IL1 == 6)
+                            if (diaElegido == 6)
                             {
-                                if (IL0 == 0 || IL0 == 1 || IL0 == 2 || IL0 == 3 || IL0 == 4 || IL0 == 5 || IL0 == 6)
+                                if (diaHoy == 0 || diaHoy == 1 || diaHoy == 2 || diaHoy == 3 || diaHoy == 4 || diaHoy == 5 || diaHoy == 6)
                                 {
-                                    Dstart.TiempoSegundosEjecucciones = Dstart.TiempoSegundosEjecucciones + (2 * 24 * 60 * 60);
+                                    Dstart.TiempoSegundosEjecuciones = Dstart.TiempoSegundosEjecuciones + (2 * 24 * 60 * 60);
                                 }
                             }
-                            else if (IL0 == 6)
+                            else if (diaHoy == 6)
                             {
-                                if (IL1 == 0 || IL1 == 1 || IL1 == 2 || IL1 == 3 || IL1 == 4 || IL1 == 5 || IL1 == 6)
+                                if (diaElegido == 0 || diaElegido == 1 || diaElegido == 2 || diaElegido == 3 || diaElegido == 4 || diaElegido == 5 || diaElegido == 6)
                                 {
-                                    Dstart.TiempoSegundosEjecucciones = Dstart.TiempoSegundosEjecucciones + (2 * 24 * 60 * 60);
+                                    Dstart.TiempoSegundosEjecuciones = Dstart.TiempoSegundosEjecuciones + (2 * 24 * 60 * 60);
                                 }
                             }
                         }
@@ -186,22 +186,22 @@ namespace GuiInstaladorLANVANIA
                     // added. More than one of these day rules can apply to the same run.
                     if (ckbDomingo.Checked == false)
                     {
-                        if (IL0 == 0 || IL0 == 7 || IL1 == 0 || IL1 == 7)
+                        if (diaHoy == 0 || diaHoy == 7 || diaElegido == 0 || diaElegido == 7)
                         {
-                            if (IL0 == 0)
+                            if (diaHoy == 0)
                             {
 
-                                if (IL1 == 0 || IL1 == 1 || IL1 == 2 || IL1 == 3 || IL1 == 4 || IL1 == 5 || IL1 == 6)
+                                if (diaElegido == 0 || diaElegido == 1 || diaElegido == 2 || diaElegido == 3 || diaElegido == 4 || diaElegido == 5 || diaElegido == 6)
                                 {
-                                    Dstart.TiempoSegundosEjecucciones = Dstart.TiempoSegundosEjecucciones + (1 * 24 * 60 * 60);
+                                    Dstart.TiempoSegundosEjecuciones = Dstart.TiempoSegundosEjecuciones + (1 * 24 * 60 * 60);
                                 }
 
                             }
-                            else if (IL1 == 0)
+                            else if (diaElegido == 0)
                             {
-                                if (IL0 == 0 || IL0 == 1 || IL0 == 2 || IL0 == 3 || IL0 == 4 || IL0 == 5 || IL0 == 6)
+                                if (diaHoy == 0 || diaHoy == 1 || diaHoy == 2 || diaHoy == 3 || diaHoy == 4 || diaHoy == 5 || diaHoy == 6)
                                 {
-                                    Dstart.TiempoSegundosEjecucciones = Dstart.TiempoSegundosEjecucciones + (1 * 24 * 60 * 60);
+                                    Dstart.TiempoSegundosEjecuciones = Dstart.TiempoSegundosEjecuciones + (1 * 24 * 60 * 60);
                                 }
                             }
 
@@ -233,9 +233,9 @@ namespace GuiInstaladorLANVANIA
 
             // This is a separate if rather than an else: after the SQL block the mode is read
             // again, so it must still be 2 for this block to run.
-            if (intConeccionBD == (int)Helper.SelecionRadioBtn.WindowsAutentificacion)
+            if (intConexionBD == (int)Helper.SelecionRadioBtn.WindowsAutentificacion)
             {
-                isok = Helper.ConsultaBD(intConeccionBD);
+                isok = Helper.ConsultaBD(intConexionBD);
                 if (isok)
                 {
                     lblCargaDia.Visible = false;
@@ -243,34 +243,34 @@ namespace GuiInstaladorLANVANIA
                     isok = true;
                     Helper.GrabarResultadoDB();
 
-                    int IL0 = (int)DateTime.Now.DayOfWeek;
-                    int IL1 = (int)dtpTiempo.Value.DayOfWeek;
-                    if (IL0.Equals(IL1))
+                    int diaHoy = (int)DateTime.Now.DayOfWeek;
+                    int diaElegido = (int)dtpTiempo.Value.DayOfWeek;
+                    if (diaHoy.Equals(diaElegido))
                     {
-                        Dstart.TiempoSegundosEjecucciones = (int)((dtpTiempo.Value - DateTime.Now).TotalSeconds);
+                        Dstart.TiempoSegundosEjecuciones = (int)((dtpTiempo.Value - DateTime.Now).TotalSeconds);
                     }
                     else
                     {
-                        Dstart.TiempoSegundosEjecucciones = (int)((dtpTiempo.Value - DateTime.Now).TotalSeconds);
+                        Dstart.TiempoSegundosEjecuciones = (int)((dtpTiempo.Value - DateTime.Now).TotalSeconds);
                     }
 
 
                     if (ckbViernes.Checked == false)
                     {
-                        if (IL0 == 5 || IL1 == 5)
+                        if (diaHoy == 5 || diaElegido == 5)
                         {
-                            if (IL1 == 5)
+                            if (diaElegido == 5)
                             {
-                                if (IL0 == 0 || IL0 == 1 || IL0 == 2 || IL0 == 3 || IL0 == 4 || IL0 == 5)
+                                if (diaHoy == 0 || diaHoy == 1 || diaHoy == 2 || diaHoy == 3 || diaHoy == 4 || diaHoy == 5)
                                 {
-                                    Dstart.TiempoSegundosEjecucciones = Dstart.TiempoSegundosEjecucciones + (3 * 24 * 60 * 60);
+                                    Dstart.TiempoSegundosEjecuciones = Dstart.TiempoSegundosEjecuciones + (3 * 24 * 60 * 60);
                                 }
                             }
-                            else if (IL0 == 5)
+                            else if (diaHoy == 5)
                             {
-                                if (IL1 == 0 || IL1 == 1 || IL1 == 2 || IL1 == 3 || IL1 == 4 || IL1 == 5)
+                                if (diaElegido == 0 || diaElegido == 1 || diaElegido == 2 || diaElegido == 3 || diaElegido == 4 || diaElegido == 5)
                                 {
-                                    Dstart.TiempoSegundosEjecucciones = Dstart.TiempoSegundosEjecucciones + (3 * 24 * 60 * 60);
+                                    Dstart.TiempoSegundosEjecuciones = Dstart.TiempoSegundosEjecuciones + (3 * 24 * 60 * 60);
                                 }
                             }
                         }
@@ -278,20 +278,20 @@ namespace GuiInstaladorLANVANIA
 
                     if (ckbSabado.Checked == false)
                     {
-                        if (IL0 == 6 || IL1 == 6)
+                        if (diaHoy == 6 || diaElegido == 6)
                         {
-                            if (IL1 == 6)
+                            if (diaElegido == 6)
                             {
-                                if (IL0 == 0 || IL0 == 1 || IL0 == 2 || IL0 == 3 || IL0 == 4 || IL0 == 5 || IL0 == 6)
+                                if (diaHoy == 0 || diaHoy == 1 || diaHoy == 2 || diaHoy == 3 || diaHoy == 4 || diaHoy == 5 || diaHoy == 6)
                                 {
-                                    Dstart.TiempoSegundosEjecucciones = Dstart.TiempoSegundosEjecucciones + (2 * 24 * 60 * 60);
+                                    Dstart.TiempoSegundosEjecuciones = Dstart.TiempoSegundosEjecuciones + (2 * 24 * 60 * 60);
                                 }
                             }
-                            else if (IL0 == 6)
+                            else if (diaHoy == 6)
                             {
-                                if (IL1 == 0 || IL1 == 1 || IL1 == 2 || IL1 == 3 || IL1 == 4 || IL1 == 5 || IL1 == 6)
+                                if (diaElegido == 0 || diaElegido == 1 || diaElegido == 2 || diaElegido == 3 || diaElegido == 4 || diaElegido == 5 || diaElegido == 6)
                                 {
-                                    Dstart.TiempoSegundosEjecucciones = Dstart.TiempoSegundosEjecucciones + (2 * 24 * 60 * 60);
+                                    Dstart.TiempoSegundosEjecuciones = Dstart.TiempoSegundosEjecuciones + (2 * 24 * 60 * 60);
                                 }
                             }
                         }
@@ -299,22 +299,22 @@ namespace GuiInstaladorLANVANIA
 
                     if (ckbDomingo.Checked == false)
                     {
-                        if (IL0 == 0 || IL0 == 7 || IL1 == 0 || IL1 == 7)
+                        if (diaHoy == 0 || diaHoy == 7 || diaElegido == 0 || diaElegido == 7)
                         {
-                            if (IL0 == 0)
+                            if (diaHoy == 0)
                             {
 
-                                if (IL1 == 0 || IL1 == 1 || IL1 == 2 || IL1 == 3 || IL1 == 4 || IL1 == 5 || IL1 == 6)
+                                if (diaElegido == 0 || diaElegido == 1 || diaElegido == 2 || diaElegido == 3 || diaElegido == 4 || diaElegido == 5 || diaElegido == 6)
                                 {
-                                    Dstart.TiempoSegundosEjecucciones = Dstart.TiempoSegundosEjecucciones + (1 * 24 * 60 * 60);
+                                    Dstart.TiempoSegundosEjecuciones = Dstart.TiempoSegundosEjecuciones + (1 * 24 * 60 * 60);
                                 }
 
                             }
-                            else if (IL1 == 0)
+                            else if (diaElegido == 0)
                             {
-                                if (IL0 == 0 || IL0 == 1 || IL0 == 2 || IL0 == 3 || IL0 == 4 || IL0 == 5 || IL0 == 6)
+                                if (diaHoy == 0 || diaHoy == 1 || diaHoy == 2 || diaHoy == 3 || diaHoy == 4 || diaHoy == 5 || diaHoy == 6)
                                 {
-                                    Dstart.TiempoSegundosEjecucciones = Dstart.TiempoSegundosEjecucciones + (1 * 24 * 60 * 60);
+                                    Dstart.TiempoSegundosEjecuciones = Dstart.TiempoSegundosEjecuciones + (1 * 24 * 60 * 60);
                                 }
                             }
 
@@ -330,9 +330,9 @@ namespace GuiInstaladorLANVANIA
                 }
                 else
                 {
-                    DialogResult result3 = MessageBox.Show(this, "No se pudo conectar con la BD ¿Desea actualizar los datos de conexcion?", "Consulta", MessageBoxButtons.YesNo, MessageBoxIcon.Error);
+                    DialogResult respuesta = MessageBox.Show(this, "No se pudo conectar con la BD ¿Desea actualizar los datos de conexcion?", "Consulta", MessageBoxButtons.YesNo, MessageBoxIcon.Error);
 
-                    if (result3 == DialogResult.Yes)
+                    if (respuesta == DialogResult.Yes)
                     {
 
                         groupServer.Enabled = true;
@@ -359,17 +359,17 @@ namespace GuiInstaladorLANVANIA
 
                 if (Helper.CargaJsonInstancias())
                 {
-                    cmbInstnacia.DataSource = Helper.listaServers;
-                    cmbInstnacia.ValueMember = "servidor_";
+                    cmbInstancia.DataSource = Helper.listaServers;
+                    cmbInstancia.ValueMember = "servidor_";
                 }
 
-                intConeccionBD = (int)Helper.SelecionRadioBtn.SQLAutentificacion;
+                intConexionBD = (int)Helper.SelecionRadioBtn.SQLAutentificacion;
             }
             else if (rdbWindowsAutentificacion.Checked == true)
             {
                 groupServer.Enabled = false;
                 cmdGuardarYActualizarClave.Enabled = false;
-                intConeccionBD = (int)Helper.SelecionRadioBtn.WindowsAutentificacion;
+                intConexionBD = (int)Helper.SelecionRadioBtn.WindowsAutentificacion;
             }
 
         }
@@ -380,10 +380,10 @@ namespace GuiInstaladorLANVANIA
 
             // Saving runs the connection test right away with the values typed in. The stored
             // password is clearPassword, the clave of the instance last chosen in the list.
-            Helper.sever_ = cmbInstnacia.Text;
+            Helper.servidor_ = cmbInstancia.Text;
             Helper.user_ = txtCuenta.Text;
             Helper.password_ = clearPassword;
-            Execeuption();
+            ConectaYProgramaInstalacion();
 
         }
 
@@ -391,14 +391,14 @@ namespace GuiInstaladorLANVANIA
         /// Committing a new instance in the list takes its login and clave from instancias.json and
         /// runs a full connection test and scheduling pass, just as the save button does.
         /// </summary>
-        private void cmbInstnacia_SelectionChangeCommitted(object sender, EventArgs e)
+        private void cmbInstancia_SelectionChangeCommitted(object sender, EventArgs e)
         {
-            txtCuenta.Text = ((ListaServer)cmbInstnacia.SelectedItem).accountuser_;
-            clearPassword = ((ListaServer)cmbInstnacia.SelectedItem).password_;
-            Helper.sever_ = cmbInstnacia.Text;
+            txtCuenta.Text = ((ListaServer)cmbInstancia.SelectedItem).accountuser_;
+            clearPassword = ((ListaServer)cmbInstancia.SelectedItem).password_;
+            Helper.servidor_ = cmbInstancia.Text;
             Helper.user_ = txtCuenta.Text;
             Helper.password_ = clearPassword;
-            Execeuption();
+            ConectaYProgramaInstalacion();
 
         }
 
@@ -410,7 +410,7 @@ namespace GuiInstaladorLANVANIA
 
         /// <summary>
         /// The checkbox handlers below only switch which scheduling controls are enabled. None of
-        /// them changes the delay that is calculated in Execeuption.
+        /// them changes the delay that is calculated in ConectaYProgramaInstalacion.
         /// </summary>
         private void ckbHorario_CheckedChanged(object sender, EventArgs e)
         {
@@ -420,7 +420,7 @@ namespace GuiInstaladorLANVANIA
                 ckbActivacionNoche.Enabled = true;
                 ckbFinDeSemana.Enabled = true;
                 GruHorario.Enabled = true;
-                ckbProsponerHorarioCarga.Enabled = false;
+                ckbPosponerHorarioCarga.Enabled = false;
                 gruTiempoSegundosRevision.Visible = false;
                 txtCantidadSegundosPrixSegunda.Text = "";
             }
@@ -430,7 +430,7 @@ namespace GuiInstaladorLANVANIA
                 ckbActivacionNoche.Enabled = false;
                 ckbFinDeSemana.Enabled = false;
                 GruHorario.Enabled = false;
-                ckbProsponerHorarioCarga.Enabled = true;
+                ckbPosponerHorarioCarga.Enabled = true;
                 dpFechaInicioDefinida.Text = DateTime.Now.ToString();
             }
         }
@@ -444,23 +444,23 @@ namespace GuiInstaladorLANVANIA
 
                 if (Helper.CargaJsonInstancias())
                 {
-                    cmbInstnacia.DataSource = Helper.listaServers;
-                    cmbInstnacia.ValueMember = "servidor_";
+                    cmbInstancia.DataSource = Helper.listaServers;
+                    cmbInstancia.ValueMember = "servidor_";
                 }
 
-                intConeccionBD = (int)Helper.SelecionRadioBtn.SQLAutentificacion;
+                intConexionBD = (int)Helper.SelecionRadioBtn.SQLAutentificacion;
             }
             else if (rdbWindowsAutentificacion.Checked == true)
             {
                 groupServer.Enabled = false;
                 cmdGuardarYActualizarClave.Enabled = false;
-                intConeccionBD = (int)Helper.SelecionRadioBtn.WindowsAutentificacion;
+                intConexionBD = (int)Helper.SelecionRadioBtn.WindowsAutentificacion;
             }
         }
 
-        private void ckbProsponerHorarioCarga_CheckedChanged(object sender, EventArgs e)
+        private void ckbPosponerHorarioCarga_CheckedChanged(object sender, EventArgs e)
         {
-            if (ckbProsponerHorarioCarga.Checked == true)
+            if (ckbPosponerHorarioCarga.Checked == true)
             {
                 dpFechaInicioDefinida.Enabled = false;
                 ckbActivacionNoche.Enabled = false;
@@ -490,7 +490,7 @@ namespace GuiInstaladorLANVANIA
                 ckbActivacionNoche.Enabled = true;
                 ckbFinDeSemana.Enabled = true;
                 GruHorario.Enabled = false;
-                ckbProsponerHorarioCarga.Enabled = false;
+                ckbPosponerHorarioCarga.Enabled = false;
                 gruTiempoSegundosRevision.Visible = false;
             }
             else
@@ -499,7 +499,7 @@ namespace GuiInstaladorLANVANIA
                 ckbActivacionNoche.Enabled = true;
                 ckbFinDeSemana.Enabled = true;
                 GruHorario.Enabled = true;
-                ckbProsponerHorarioCarga.Enabled = false;
+                ckbPosponerHorarioCarga.Enabled = false;
                 dpFechaInicioDefinida.Text = DateTime.Now.ToString();
             }
         }
@@ -512,7 +512,7 @@ namespace GuiInstaladorLANVANIA
                 ckbActivacionNoche.Enabled = true;
                 ckbFinDeSemana.Enabled = true;
                 GruHorario.Enabled = false;
-                ckbProsponerHorarioCarga.Enabled = false;
+                ckbPosponerHorarioCarga.Enabled = false;
                 gruTiempoSegundosRevision.Visible = false;
             }
             else
@@ -521,7 +521,7 @@ namespace GuiInstaladorLANVANIA
                 ckbActivacionNoche.Enabled = true;
                 ckbFinDeSemana.Enabled = false;
                 GruHorario.Enabled = true;
-                ckbProsponerHorarioCarga.Enabled = false;
+                ckbPosponerHorarioCarga.Enabled = false;
                 dpFechaInicioDefinida.Text = DateTime.Now.ToString();
             }
         }

@@ -53,7 +53,7 @@ namespace GuiInstaladorLANVANIA
             set;
         }
 
-        public static string versionAInstalr
+        public static string versionAInstalar
         {
             get;
             set;
@@ -64,7 +64,7 @@ namespace GuiInstaladorLANVANIA
             get;
             set;
         }
-        public static string sever_
+        public static string servidor_
         {
             get;
             set;
@@ -79,7 +79,7 @@ namespace GuiInstaladorLANVANIA
             get;
             set;
         }
-        public static Dictionary<int, string> dicListaVerionesOld = new Dictionary<int, string>();
+        public static Dictionary<int, string> dicListaVersionesOld = new Dictionary<int, string>();
 
         public enum SelecionRadioBtn
         {
@@ -220,7 +220,7 @@ namespace GuiInstaladorLANVANIA
         /// and so on. It stops at the first bad version line or missing file and returns the
         /// message for it.
         /// </summary>
-        public static bool ValidaContenitoArchicvotxt(out string mensaje)
+        public static bool ValidaContenidoArchivotxt(out string mensaje)
         {
             mensaje = String.Empty;
             bool respuesta = false;
@@ -237,16 +237,16 @@ namespace GuiInstaladorLANVANIA
                     mensaje = "Archivo que contiene lista de archivos a compilar posee filas en blanco u objetos sin extencion '.sql' ";
                     return false;
                 }
-                using (StreamReader PlanTo = new StreamReader(rutaDestinoObjetos + "\\" + _LISTA_))
+                using (StreamReader lector = new StreamReader(rutaDestinoObjetos + "\\" + _LISTA_))
                 {
                     String line = string.Empty;
                     filas = 0;
-                    while ((line = PlanTo.ReadLine()) != null)
+                    while ((line = lector.ReadLine()) != null)
                     {
                         filas++;
 
                         // Line 1 is always treated as the version line, even when it holds no
-                        // "version=". A "version=" line anywhere else also sets versionAInstalr.
+                        // "version=". A "version=" line anywhere else also sets versionAInstalar.
                         if (line.Contains("version=") || filas == 1)
                         {
                             if (!ValidaPrimeraLineaArchivotxt(line))
@@ -269,7 +269,7 @@ namespace GuiInstaladorLANVANIA
                             {
                                 line = line.Trim().Replace("*", "");
                             }
-                            if (!ValidaLinaArchivoTxtExiteArchivo(rutaDestinoObjetos + "\\" + line.Trim()))
+                            if (!ValidaLineaArchivoTxtExisteArchivo(rutaDestinoObjetos + "\\" + line.Trim()))
                             {
                                 if (line.Trim().Length > 0)
                                 {
@@ -290,8 +290,8 @@ namespace GuiInstaladorLANVANIA
 
                     }
 
-                    PlanTo.Close();
-                    PlanTo.Dispose();
+                    lector.Close();
+                    lector.Dispose();
                 }
 
             }
@@ -313,21 +313,21 @@ namespace GuiInstaladorLANVANIA
             return true;
         }
         /// <summary>
-        /// Despite its name, filaBlanco counts the good lines: version lines, and lines ending in
-        /// .sql or .SQL. An empty or blank line fails the ".sql" position test and counts as bad.
+        /// filaBien counts the good lines: version lines, and lines ending in .sql or .SQL. An empty
+        /// or blank line fails the ".sql" position test and counts as bad.
         /// </summary>
         private static bool ValidaFilasBlancoArchivo(string RutaArchivo)
         {
-            int filaBlanco = 0;
+            int filaBien = 0;
             int filaMal = 0;
 
-            String[] files = File.ReadAllLines(RutaArchivo);
-            foreach (string fila in files)
+            String[] lineas = File.ReadAllLines(RutaArchivo);
+            foreach (string fila in lineas)
             {
 
                 if (fila.Contains("version="))
                 {
-                    filaBlanco++;
+                    filaBien++;
                 }
                 else
                 {
@@ -338,7 +338,7 @@ namespace GuiInstaladorLANVANIA
                             Regex RxSql = new Regex(@"(.*?)\.((sql)|(SQL))$", RegexOptions.IgnoreCase);
                             if (RxSql.IsMatch(fila))
                             {
-                                filaBlanco++;
+                                filaBien++;
                             }
                             else
                             {
@@ -357,7 +357,7 @@ namespace GuiInstaladorLANVANIA
                 }
             }
 
-            if (filaBlanco > 0 && filaMal == 0)
+            if (filaBien > 0 && filaMal == 0)
             {
                 return true;
             }
@@ -377,7 +377,7 @@ namespace GuiInstaladorLANVANIA
             {
                 if (textoLinea[0].ToString().Trim().Equals("version") && textoLinea[1].ToString().Trim().Length > 0)
                 {
-                    versionAInstalr = textoLinea[1].ToString().Trim();
+                    versionAInstalar = textoLinea[1].ToString().Trim();
                     return true;
                 }
                 else
@@ -393,7 +393,7 @@ namespace GuiInstaladorLANVANIA
 
         }
 
-        private static bool ValidaLinaArchivoTxtExiteArchivo(string rutaNombre)
+        private static bool ValidaLineaArchivoTxtExisteArchivo(string rutaNombre)
         {
             if (!File.Exists((rutaNombre)))
             {
@@ -412,7 +412,7 @@ namespace GuiInstaladorLANVANIA
             bool resultado = false;
             try
             {
-                CreaCadenaConxion(opcion);
+                CreaCadenaConexion(opcion);
 
                 using (SqlConnection conn_ = new SqlConnection())
                 {
@@ -444,10 +444,10 @@ namespace GuiInstaladorLANVANIA
             return resultado;
         }
 
-        private static void CreaCadenaConxion()
+        private static void CreaCadenaConexion()
         {
             SqlConnectionStringBuilder csb_ = new SqlConnectionStringBuilder();
-            csb_.DataSource = sever_;
+            csb_.DataSource = servidor_;
             csb_.UserID = user_;
             csb_.Password = password_;
             csb_.InitialCatalog = _BD_;
@@ -460,14 +460,14 @@ namespace GuiInstaladorLANVANIA
         /// sign-in instead of being waited for with no limit. Any option value other than 1 or 2
         /// produces a connection string with no server in it.
         /// </summary>
-        private static void CreaCadenaConxion(int opcion)
+        private static void CreaCadenaConexion(int opcion)
         {
             SqlConnectionStringBuilder csb_ = new SqlConnectionStringBuilder();
 
             if ((int)Helper.SelecionRadioBtn.SQLAutentificacion == opcion)
             {
 
-                csb_.DataSource = sever_;
+                csb_.DataSource = servidor_;
                 csb_.UserID = user_;
                 csb_.Password = password_;
                 csb_.InitialCatalog = _BD_;
@@ -476,7 +476,7 @@ namespace GuiInstaladorLANVANIA
             if ((int)Helper.SelecionRadioBtn.WindowsAutentificacion == opcion)
             {
 
-                csb_.DataSource = sever_;
+                csb_.DataSource = servidor_;
                 csb_.InitialCatalog = _BD_;
                 csb_.IntegratedSecurity = true;
             }
@@ -538,7 +538,7 @@ namespace GuiInstaladorLANVANIA
         public static void CrearReporteInstalacion()
         {
             int grabados = 0;
-            int erorrGrabados = 0;
+            int errorGrabados = 0;
             foreach (var grabado in lanvania_Installs)
             {
                 // Only results "OK" and "E!" are counted, with an exact match and no trim. The
@@ -550,29 +550,29 @@ namespace GuiInstaladorLANVANIA
                 }
                 else if (grabado.resultado.ToString() == "E!")
                 {
-                    erorrGrabados++;
+                    errorGrabados++;
                 }
             }
 
             ReporteInstalacion(" ********************  Reporte Instalacion Componentes SQL - (LANVANIA) ******************** ");
             ReporteInstalacion("  _________ ________  _______    Fecha        :  " + DateTime.Now.ToString());
-            ReporteInstalacion(" /   _____//  _____/  \\      \\   Version      :  " + versionAInstalr);
-            ReporteInstalacion(" \\_____  \\/   \\  ___  /   |   \\  Servidor     :  " + sever_);
+            ReporteInstalacion(" /   _____//  _____/  \\      \\   Version      :  " + versionAInstalar);
+            ReporteInstalacion(" \\_____  \\/   \\  ___  /   |   \\  Servidor     :  " + servidor_);
             ReporteInstalacion(" /        \\    \\_\\  \\/    |    \\ Usuario      :  " + user_);
-            ReporteInstalacion("/_______  /\\______  /\\____|__  / Estado Inst. :  OK(" + grabados.ToString() + ")  E!(" + erorrGrabados.ToString() + ")");
+            ReporteInstalacion("/_______  /\\______  /\\____|__  / Estado Inst. :  OK(" + grabados.ToString() + ")  E!(" + errorGrabados.ToString() + ")");
             ReporteInstalacion("        \\/        \\/         \\/   ");
 
             ReporteInstalacion("");
             ReporteInstalacion(">Lista de Versiones anteriores");
-            if (dicListaVerionesOld.Count > 0)
+            if (dicListaVersionesOld.Count > 0)
             {
-                foreach (var item in dicListaVerionesOld)
+                foreach (var item in dicListaVersionesOld)
                 {
                     ReporteInstalacion(" - " + item.Value);
                 }
             }
             ReporteInstalacion("");
-            if (erorrGrabados > 0)
+            if (errorGrabados > 0)
             {
                 ReporteInstalacion("                    *** Instalacion con Errores. ***");
             }
@@ -606,7 +606,7 @@ namespace GuiInstaladorLANVANIA
 
             ReporteInstalacion(" ");
             ReporteInstalacion(">Detalle Error ");
-            if (erorrGrabados > 0)
+            if (errorGrabados > 0)
             {
                 foreach (var item in lanvania_Installs.Where(x => x.resultado.Trim() == "E!").ToList())
                 {
@@ -636,11 +636,11 @@ namespace GuiInstaladorLANVANIA
         /// </summary>
         private static void ReporteInstalacion(string Mensaje)
         {
-            using (StreamWriter PlanTo = new StreamWriter(RutaNombreRpt, true))
+            using (StreamWriter escritor = new StreamWriter(RutaNombreRpt, true))
             {
-                PlanTo.WriteLine(Mensaje);
-                PlanTo.Close();
-                PlanTo.Dispose();
+                escritor.WriteLine(Mensaje);
+                escritor.Close();
+                escritor.Dispose();
             }
         }
 
@@ -673,11 +673,11 @@ namespace GuiInstaladorLANVANIA
         /// </summary>
         public static void RegistroEventos(string Mensajes)
         {
-            using (StreamWriter PlanTo = new StreamWriter(RutaNombreReg, true))
+            using (StreamWriter escritor = new StreamWriter(RutaNombreReg, true))
             {
-                PlanTo.WriteLine(IdentificadorLinea() + Mensajes);
-                PlanTo.Close();
-                PlanTo.Dispose();
+                escritor.WriteLine(IdentificadorLinea() + Mensajes);
+                escritor.Close();
+                escritor.Dispose();
             }
         }
 
@@ -692,18 +692,18 @@ namespace GuiInstaladorLANVANIA
         /// sign-in, and "" for any other value. The parts are joined as they are, so a value
         /// containing ";" changes the string.
         /// </summary>
-        public static string CadenaConecionBajar(int opcion, string db_bajar)
+        public static string CadenaConexionBajar(int opcion, string db_bajar)
         {
             //con autentificacion basica
             string retorna = string.Empty;
             switch (opcion)
             {
                 case 1:
-                    retorna = "\"Server=" + sever_ + ";Database=" + db_bajar + ";User Id=" + user_ + ";Password=" + password_ + ";\"";
+                    retorna = "\"Server=" + servidor_ + ";Database=" + db_bajar + ";User Id=" + user_ + ";Password=" + password_ + ";\"";
                     break;
                 case 2:
                     //autenticaccion windows
-                    retorna = "\"Server=" + sever_ + ";Database=" + db_bajar + ";Integrated Security=true;\"";
+                    retorna = "\"Server=" + servidor_ + ";Database=" + db_bajar + ";Integrated Security=true;\"";
                     break;
                 default:
                     break;
@@ -718,7 +718,7 @@ namespace GuiInstaladorLANVANIA
         {
             try
             {
-                dicListaVerionesOld.Clear();
+                dicListaVersionesOld.Clear();
 
                 // Takes the three highest INSTALADOR values in text order. FILAPOS is numbered in
                 // ascending order over the grouped rows, so the entries come from the top of the
@@ -748,12 +748,12 @@ namespace GuiInstaladorLANVANIA
                                 // FILAPOS values are unique, so the keys do not clash. When the
                                 // table has no rows, or the query fails, a single "-" entry under
                                 // key 0 is stored instead.
-                                dicListaVerionesOld.Add(int.Parse(reader_["FILAPOS"].ToString()), reader_["INSTALADOR"].ToString());
+                                dicListaVersionesOld.Add(int.Parse(reader_["FILAPOS"].ToString()), reader_["INSTALADOR"].ToString());
                             }
                         }
                         else
                         {
-                            dicListaVerionesOld.Add(0, "-");
+                            dicListaVersionesOld.Add(0, "-");
                         }
 
                         sql_.Dispose();
@@ -768,7 +768,7 @@ namespace GuiInstaladorLANVANIA
             {
 
                 RegistroEventos("ERROR :: " + (ex.InnerException == null ? "" : ex.InnerException.ToString()) + " " + ex.Message.ToString());
-                dicListaVerionesOld.Add(0, "-");
+                dicListaVersionesOld.Add(0, "-");
             }
 
 
