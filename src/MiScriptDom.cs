@@ -129,7 +129,7 @@ public class MiScriptDom : IDisposable
         {
             // Same grouping as ReporteListaSimple, plus the count, e.g. a table referenced 3 times
             // gives "name Total encontrada = 3".
-            listaRegreso.Add(item.Key.ToString() + " Total encontrada = " + item.Value.ToString());
+            listaRegreso.Add(item.Key + " Total encontrada = " + item.Value.ToString());
         }//foreach
 
         return listaRegreso;

@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.Drawing;
 using System.Windows.Forms;
-using GuiInstaladorLANVANIA;
 
 namespace GuiInstaladorLANVANIA
 {
@@ -21,10 +20,8 @@ namespace GuiInstaladorLANVANIA
             InitializeComponent();
 
             int newValueXLogin = (int)((double)this.Width / 2 - (double)this.groupUser.Width / 2);
-            int oldValueHLogin = this.groupUser.Location.X;
 
             int newValueYLogin = (int)((double)this.Height / 2 - (double)this.groupUser.Height / 2);
-            int oldValueWLogin = this.groupUser.Location.Y;
 
             this.groupUser.Location = new System.Drawing.Point(newValueXLogin, newValueYLogin);
 
@@ -112,7 +109,6 @@ namespace GuiInstaladorLANVANIA
                 {
                     lblCargaDia.Visible = false;
                     lblCargaDia.Text = "";
-                    isok = true;
                     // The install results are saved once before the scheduling dialog opens and
                     // once more after it closes, so rows added while Dstart runs are also written.
                     Helper.GrabarResultadoDB();
@@ -121,19 +117,11 @@ namespace GuiInstaladorLANVANIA
                     // further down never occurs.
                     int diaHoy = (int)DateTime.Now.DayOfWeek;
                     int diaElegido = (int)dtpTiempo.Value.DayOfWeek;
-                    if (diaHoy.Equals(diaElegido))
-                    {
-                        // For the same weekday, the delay is the picked time minus (now + 30 s).
-                        // For example, picking 22:00 at 21:00 gives 3600 - 30 = 3570 seconds. A
-                        // time that has already passed gives a negative value.
-                        Dstart.TiempoSegundosEjecuciones = (int)((dtpTiempo.Value - DateTime.Now.AddSeconds(30)).TotalSeconds);
-                    }
-                    else
-                    {
-                        // dtpTiempo holds the picked date as well as the time, so the difference
-                        // already counts the days between today and the picked weekday.
-                        Dstart.TiempoSegundosEjecuciones = (int)((dtpTiempo.Value - DateTime.Now.AddSeconds(30)).TotalSeconds);
-                    }
+                    // The delay is the picked time minus (now + 30 s). For example, picking 22:00
+                    // at 21:00 gives 3600 - 30 = 3570 seconds, and a time that has already passed
+                    // gives a negative value. dtpTiempo holds the picked date as well as the time,
+                    // so another weekday's days are counted as well.
+                    Dstart.TiempoSegundosEjecuciones = (int)((dtpTiempo.Value - DateTime.Now.AddSeconds(30)).TotalSeconds);
 
                     // When Friday is not allowed and either day is Friday, three days (259200 s)
                     // are added. Every day from 0 to 5 satisfies the inner tests, so the only case
@@ -240,19 +228,11 @@ namespace GuiInstaladorLANVANIA
                 {
                     lblCargaDia.Visible = false;
                     lblCargaDia.Text = "";
-                    isok = true;
                     Helper.GrabarResultadoDB();
 
                     int diaHoy = (int)DateTime.Now.DayOfWeek;
                     int diaElegido = (int)dtpTiempo.Value.DayOfWeek;
-                    if (diaHoy.Equals(diaElegido))
-                    {
-                        Dstart.TiempoSegundosEjecuciones = (int)((dtpTiempo.Value - DateTime.Now).TotalSeconds);
-                    }
-                    else
-                    {
-                        Dstart.TiempoSegundosEjecuciones = (int)((dtpTiempo.Value - DateTime.Now).TotalSeconds);
-                    }
+                    Dstart.TiempoSegundosEjecuciones = (int)((dtpTiempo.Value - DateTime.Now).TotalSeconds);
 
 
                     if (ckbViernes.Checked == false)

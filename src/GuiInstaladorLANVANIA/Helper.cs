@@ -95,9 +95,6 @@ namespace GuiInstaladorLANVANIA
             rutaAplicacion = Directory.GetCurrentDirectory() + "\\";
             rutaDestinoObjetos = rutaAplicacion;
 
-            var span = new TimeSpan(DateTime.Now.Hour, DateTime.Now.Minute, DateTime.Now.Second);
-            // The value assigned here is overwritten on the next line and never used.
-            intTimeSpan = span.TotalHours.ToString().Replace(".", "") + span.TotalMinutes.ToString().Replace(".", "") + span.TotalSeconds.ToString().Replace(".", "");
             // This builds a zero-padded timestamp of the form yyyyMMddHHmmss. For example, 5 March
             // 2021 at 09:07:03 gives "20210305090703".
             intTimeSpan = DateTime.Now.Year.ToString() + ((DateTime.Now.Month <= 9 ? "0" + DateTime.Now.Month.ToString() : DateTime.Now.Month.ToString()) + (DateTime.Now.Day <= 9 ? "0" + DateTime.Now.Day.ToString() : DateTime.Now.Day.ToString()) + (DateTime.Now.Hour <= 9 ? "0" + DateTime.Now.Hour.ToString() : DateTime.Now.Hour.ToString()) + (DateTime.Now.Minute <= 9 ? "0" + DateTime.Now.Minute.ToString() : DateTime.Now.Minute.ToString()) + (DateTime.Now.Second <= 9 ? "0" + DateTime.Now.Second.ToString() : DateTime.Now.Second.ToString()));
@@ -118,7 +115,6 @@ namespace GuiInstaladorLANVANIA
         /// </summary>
         public static bool CargaJsonInstancias()
         {
-            bool resultado = false;
             int filaBlanco = 0;
 
             try
@@ -134,19 +130,19 @@ namespace GuiInstaladorLANVANIA
 
                         if (DataSetJson == null)
                         {
-                            return resultado = false;
+                            return false;
                         }
                         else
                         {
                             if (DataSetJson.Tables == null)
                             {
-                                return resultado = false;
+                                return false;
                             }
                             else
                             {
                                 if (DataSetJson.Tables.Count <= 0)
                                 {
-                                    return resultado = false;
+                                    return false;
                                 }
                                 else
                                 {
@@ -154,13 +150,13 @@ namespace GuiInstaladorLANVANIA
 
                                     if (TblServer == null)
                                     {
-                                        return resultado = false;
+                                        return false;
                                     }
                                     else
                                     {
                                         if (TblServer.Rows.Count <= 0)
                                         {
-                                            return resultado = false;
+                                            return false;
                                         }
                                         else
                                         {
@@ -189,11 +185,11 @@ namespace GuiInstaladorLANVANIA
 
                                             if (filaBlanco > 0)
                                             {
-                                                return resultado = false;
+                                                return false;
                                             }
                                             else
                                             {
-                                                return resultado = true;
+                                                return true;
                                             }
 
                                         }
@@ -204,14 +200,14 @@ namespace GuiInstaladorLANVANIA
                     }
                 }
 
-                return resultado = false;
+                return false;
 
 
             }
             catch (Exception ex)
             {
                 RegistroEventos("Lectura Json : [E!] -> " + (ex.InnerException == null ? "" : ex.InnerException.ToString()) + " " + ex.Message);
-                return resultado = false;
+                return false;
             }
         }
 
@@ -375,9 +371,9 @@ namespace GuiInstaladorLANVANIA
             var textoLinea = linea.Split('=');
             if (textoLinea.Length > 1)
             {
-                if (textoLinea[0].ToString().Trim().Equals("version") && textoLinea[1].ToString().Trim().Length > 0)
+                if (textoLinea[0].Trim().Equals("version") && textoLinea[1].Trim().Length > 0)
                 {
-                    versionAInstalar = textoLinea[1].ToString().Trim();
+                    versionAInstalar = textoLinea[1].Trim();
                     return true;
                 }
                 else
@@ -424,7 +420,7 @@ namespace GuiInstaladorLANVANIA
                         sql_.Connection = conn_;
                         sql_.CommandType = System.Data.CommandType.Text;
                         sql_.CommandText = "select CONVERT(varchar(100), GETDATE(), 103) [fechaserver]";
-                        String fecha_Server_ = sql_.ExecuteScalar().ToString();
+                        sql_.ExecuteScalar().ToString();
 
                         resultado = true;
 
@@ -437,7 +433,7 @@ namespace GuiInstaladorLANVANIA
             }
             catch (Exception ex)
             {
-                RegistroEventos("ERROR :: " + (ex.InnerException == null ? "" : ex.InnerException.ToString()) + " " + ex.Message.ToString());
+                RegistroEventos("ERROR :: " + (ex.InnerException == null ? "" : ex.InnerException.ToString()) + " " + ex.Message);
                 resultado = false;
             }
 
@@ -531,7 +527,7 @@ namespace GuiInstaladorLANVANIA
             }
             catch (Exception ex)
             {
-                RegistroEventos("ERROR :: " + (ex.InnerException == null ? "" : ex.InnerException.ToString()) + " " + ex.Message.ToString());
+                RegistroEventos("ERROR :: " + (ex.InnerException == null ? "" : ex.InnerException.ToString()) + " " + ex.Message);
             }
         }
 
@@ -544,11 +540,11 @@ namespace GuiInstaladorLANVANIA
                 // Only results "OK" and "E!" are counted, with an exact match and no trim. The
                 // error detail further down uses Trim(), so padded values can show up there but
                 // are missing from these totals.
-                if (grabado.resultado.ToString() == "OK")
+                if (grabado.resultado == "OK")
                 {
                     grabados++;
                 }
-                else if (grabado.resultado.ToString() == "E!")
+                else if (grabado.resultado == "E!")
                 {
                     errorGrabados++;
                 }
@@ -580,8 +576,8 @@ namespace GuiInstaladorLANVANIA
             {
                 ReporteInstalacion("                    *** Instalacion Correcta.    ***");
             }
-            ReporteInstalacion(string.Format("", string.Empty).PadLeft(50, ' ') + "Quavonix - 2021.");
-            ReporteInstalacion(string.Format("", string.Empty).PadLeft(80, '-'));
+            ReporteInstalacion(string.Empty.PadLeft(50, ' ') + "Quavonix - 2021.");
+            ReporteInstalacion(string.Empty.PadLeft(80, '-'));
             ReporteInstalacion(" ");
             ReporteInstalacion(">Lista Objetos");
             foreach (var item in lanvania_Installs)
@@ -591,14 +587,14 @@ namespace GuiInstaladorLANVANIA
             ReporteInstalacion(" ");
             ReporteInstalacion(">Estado Objetos");
             ReporteInstalacion("ESTADO                         OBJETO / Archivo");
-            ReporteInstalacion(string.Format("", string.Empty).PadRight(90, '-'));
+            ReporteInstalacion(string.Empty.PadRight(90, '-'));
             foreach (var item in lanvania_Installs)
             {
-                if (item.resultado.ToString() == "OK")
+                if (item.resultado == "OK")
                 {
                     ReporteInstalacion("CORRECTO                       " + item.data_input);
                 }
-                else if (item.resultado.ToString() == "E!")
+                else if (item.resultado == "E!")
                 {
                     ReporteInstalacion("ERROR                          " + item.data_input);
                 }
@@ -626,7 +622,7 @@ namespace GuiInstaladorLANVANIA
             ReporteInstalacion(">Lista de tablas en script de intalaciones");
             foreach (var item in listaTablasArchivosScript)
             {
-                ReporteInstalacion(item.ToString());
+                ReporteInstalacion(item);
             }
         }
 
@@ -651,7 +647,7 @@ namespace GuiInstaladorLANVANIA
                 foreach (var item in lanvania_Installs.Where(x => x.resultado.Trim() == "E!").ToList())
                 {
                     string[] textoArchivo = item.data_input.Split('\\');
-                    string archi = textoArchivo[textoArchivo.Length - 1].ToString();
+                    string archi = textoArchivo[textoArchivo.Length - 1];
 
                     // Failed scripts are copied by file name into the run folder. A name that is
                     // already there (the same name in another folder) gets a number before it.
@@ -665,7 +661,7 @@ namespace GuiInstaladorLANVANIA
             }
             catch (Exception ex)
             {
-                RegistroEventos("ERROR :: " + (ex.InnerException == null ? "" : ex.InnerException.ToString()) + " " + ex.Message.ToString());
+                RegistroEventos("ERROR :: " + (ex.InnerException == null ? "" : ex.InnerException.ToString()) + " " + ex.Message);
             }
         }
         /// <summary>
@@ -698,10 +694,10 @@ namespace GuiInstaladorLANVANIA
             string retorna = string.Empty;
             switch (opcion)
             {
-                case 1:
+                case (int)SelecionRadioBtn.SQLAutentificacion:
                     retorna = "\"Server=" + servidor_ + ";Database=" + db_bajar + ";User Id=" + user_ + ";Password=" + password_ + ";\"";
                     break;
-                case 2:
+                case (int)SelecionRadioBtn.WindowsAutentificacion:
                     //autenticaccion windows
                     retorna = "\"Server=" + servidor_ + ";Database=" + db_bajar + ";Integrated Security=true;\"";
                     break;
@@ -767,7 +763,7 @@ namespace GuiInstaladorLANVANIA
             catch (Exception ex)
             {
 
-                RegistroEventos("ERROR :: " + (ex.InnerException == null ? "" : ex.InnerException.ToString()) + " " + ex.Message.ToString());
+                RegistroEventos("ERROR :: " + (ex.InnerException == null ? "" : ex.InnerException.ToString()) + " " + ex.Message);
                 dicListaVersionesOld.Add(0, "-");
             }
 
