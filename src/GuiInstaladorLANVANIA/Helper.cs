@@ -27,7 +27,7 @@ namespace GuiInstaladorLANVANIA
         public const string _APP3_ = "quavonix.dll";
         public const string _LISTA_ = "archivos.txt";
         public const string _BD_ = "db_sisval_etl";
-        public static string intTimeSpan = string.Empty;
+        public static string marcaTiempo = string.Empty;
         public static string NombreArchivo = string.Empty;
         public const string _NMREG_ = "applog.txt";
         public static string RutaNombreReg = string.Empty;
@@ -97,11 +97,11 @@ namespace GuiInstaladorLANVANIA
 
             // This builds a zero-padded timestamp of the form yyyyMMddHHmmss. For example, 5 March
             // 2021 at 09:07:03 gives "20210305090703".
-            intTimeSpan = DateTime.Now.Year.ToString() + ((DateTime.Now.Month <= 9 ? "0" + DateTime.Now.Month.ToString() : DateTime.Now.Month.ToString()) + (DateTime.Now.Day <= 9 ? "0" + DateTime.Now.Day.ToString() : DateTime.Now.Day.ToString()) + (DateTime.Now.Hour <= 9 ? "0" + DateTime.Now.Hour.ToString() : DateTime.Now.Hour.ToString()) + (DateTime.Now.Minute <= 9 ? "0" + DateTime.Now.Minute.ToString() : DateTime.Now.Minute.ToString()) + (DateTime.Now.Second <= 9 ? "0" + DateTime.Now.Second.ToString() : DateTime.Now.Second.ToString()));
+            marcaTiempo = DateTime.Now.Year.ToString() + ((DateTime.Now.Month <= 9 ? "0" + DateTime.Now.Month.ToString() : DateTime.Now.Month.ToString()) + (DateTime.Now.Day <= 9 ? "0" + DateTime.Now.Day.ToString() : DateTime.Now.Day.ToString()) + (DateTime.Now.Hour <= 9 ? "0" + DateTime.Now.Hour.ToString() : DateTime.Now.Hour.ToString()) + (DateTime.Now.Minute <= 9 ? "0" + DateTime.Now.Minute.ToString() : DateTime.Now.Minute.ToString()) + (DateTime.Now.Second <= 9 ? "0" + DateTime.Now.Second.ToString() : DateTime.Now.Second.ToString()));
             // The run folder name is the date, a dash and the timestamp, for example
             // "20210305-20210305090703". The report and copied error files go into this folder,
             // which FrmDstart creates before the report is written.
-            NombreArchivo = (DateTime.Now.Year.ToString() + ((DateTime.Now.Month <= 9 ? "0" + DateTime.Now.Month.ToString() : DateTime.Now.Month.ToString()) + (DateTime.Now.Day <= 9 ? "0" + DateTime.Now.Day.ToString() : DateTime.Now.Day.ToString()))) + "-" + intTimeSpan;
+            NombreArchivo = (DateTime.Now.Year.ToString() + ((DateTime.Now.Month <= 9 ? "0" + DateTime.Now.Month.ToString() : DateTime.Now.Month.ToString()) + (DateTime.Now.Day <= 9 ? "0" + DateTime.Now.Day.ToString() : DateTime.Now.Day.ToString()))) + "-" + marcaTiempo;
             // rutaAplicacion already ends in a backslash, so these paths contain a double
             // backslash, which Windows accepts.
             RutaNombreReg = rutaAplicacion + "\\" +_NMREG_;
